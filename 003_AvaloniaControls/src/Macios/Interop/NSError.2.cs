@@ -1,0 +1,42 @@
+using System;
+
+namespace Avalonia.Controls.Macios.Interop
+{
+    internal partial class NSError : NSObject
+    {
+        /// <summary>
+        /// The selectors are looked up once per process and reused by every conversion.
+        /// </summary>
+        static NSError()
+        {
+            s_localizedDescription = Libobjc.sel_getUid("localizedDescription");
+            s_domain = Libobjc.sel_getUid("domain");
+            s_code = Libobjc.sel_getUid("code");
+            s_userInfo = Libobjc.sel_getUid("userInfo");
+        }
+
+        public static NSErrorException ToException(IntPtr nsError)
+        {
+            // A null error pointer throws here instead of producing an exception with empty
+            // fields.
+            if (nsError == IntPtr.Zero)
+            {
+                throw new ArgumentNullException(nameof(nsError));
+            }
+            NSErrorException exception = new(NSString.GetString(Libobjc.intptr_objc_msgSend(nsError, s_localizedDescription)))
+            {
+                Domain = NSString.GetString(Libobjc.intptr_objc_msgSend(nsError, s_domain)),
+                Code = Libobjc.nint_objc_msgSend(nsError, s_code)
+            };
+
+            // Each userInfo entry is copied into the exception's Data, so callers can read the
+            // native error's extra details by key.
+            foreach (var kvp in NSDictionary.AsStringDictionary(Libobjc.intptr_objc_msgSend(nsError, s_userInfo)))
+            {
+                exception.Data.Add(kvp.Key, kvp.Value);
+            }
+
+            return exception;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using PostIt.ViewModels;
+
+namespace PostIt.Views;
+
+/// <summary>
+/// List/Edit/Actions page with navigation to Circles, ACL, and Signature dev panel.
+/// </summary>
+public partial class MainPage : ContentPage
+{
+    public MainPage()
+    {
+        InitializeComponent();
+    }
+
+    protected override void OnApplyTemplate(Avalonia.Controls.Primitives.TemplateAppliedEventArgs e)
+    {
+        base.OnApplyTemplate(e);
+
+        // Runs on each template application, but refreshes only a bound MainViewModel that is not
+        // IsLoaded.
+        if (DataContext is MainViewModel vm && !vm.IsLoaded)
+        {
+            vm.RefreshAsync().Wait();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using PostIt.ViewModels;
+
+namespace PostIt.Views;
+
+/// <summary>
+/// List/Edit/Actions page.
+/// </summary>
+public partial class MainPage : ContentPage
+{
+    public MainPage()
+    {
+        InitializeComponent();
+    }
+
+    protected override void OnApplyTemplate(Avalonia.Controls.Primitives.TemplateAppliedEventArgs e)
+    {
+        base.OnApplyTemplate(e);
+
+        // Loads only when an unloaded MainViewModel is bound; a null or other DataContext skips
+        // the refresh.
+        if (DataContext is MainViewModel vm && !vm.IsLoaded)
+        {
+            vm.RefreshAsync().Wait();
+        }
+    }
+}

@@ -104,7 +104,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
         ArrayEnd arrayEnd;
         // Properties come as an a{sv} dictionary; with withInvalidated, the string array of
         // invalidated names that follows it is read too.
-        arrayEnd = reader.ReadArrayStart(DBusType.Dict);
+        arrayEnd = reader.ReadArrayStart(DBusType.Struct);
         while (reader.HasNext(arrayEnd))
         {
             switch (reader.ReadString())

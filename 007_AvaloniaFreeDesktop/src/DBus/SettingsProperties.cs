@@ -105,7 +105,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
     {
         SettingsProperties props = CreateUninitialized();
         ArrayEnd arrayEnd;
-        arrayEnd = reader.ReadArrayStart(DBusType.Dict);
+        arrayEnd = reader.ReadArrayStart(DBusType.Struct);
         while (reader.HasNext(arrayEnd))
         {
             switch (reader.ReadString())

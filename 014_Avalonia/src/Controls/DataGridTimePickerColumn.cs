@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using Avalonia.Collections;
 using Avalonia.Controls;
 using Avalonia.Data;
+using Avalonia.Data.Converters;
 using Avalonia.Layout;
 using Avalonia.Styling;
 
@@ -192,7 +194,8 @@ namespace Avalonia.Controls
                         Path = binding.Path,
                         Mode = BindingMode.OneWay,
                         StringFormat = timeFormatString,
-                        Converter = binding.Converter,
+                        // The AM/PM designator "tt" formats only a DateTime, not a TimeSpan.
+                        Converter = timeFormatString.Contains("tt") ? new TimeOfDayConverter(binding.Converter) : binding.Converter,
                         ConverterParameter = binding.ConverterParameter
                     };
                     timeTextBlock.Bind(TextBlock.TextProperty, timeBinding);
@@ -328,6 +331,34 @@ namespace Avalonia.Controls
             }
 
             return themeCache.Value;
+        }
+
+        /// <summary>
+        /// Applies the binding's own converter, then turns a TimeSpan into the DateTime of that time of
+        /// day so that the 12-hour display formats can show it.
+        /// </summary>
+        private sealed class TimeOfDayConverter : IValueConverter
+        {
+            private readonly IValueConverter _converter;
+
+            public TimeOfDayConverter(IValueConverter converter)
+            {
+                _converter = converter;
+            }
+
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                if (_converter != null)
+                {
+                    value = _converter.Convert(value, targetType, parameter, culture);
+                }
+                return value is TimeSpan time ? default(DateTime).Add(time) : value;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
         }
     }
 }

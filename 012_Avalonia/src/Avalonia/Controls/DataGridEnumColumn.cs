@@ -20,7 +20,7 @@ namespace Avalonia.Controls
         /// <param name="cell">Cell that will contain the generated element.</param>
         /// <param name="dataItem">Data item represented by the row that the specified cell belongs to.</param>
         /// <returns>Newly generated element to be used as either the cell's display or editing element.</returns>
-        protected override IControl GenerateElement(DataGridCell cell, object dataItem)
+        protected override Control GenerateElement(DataGridCell cell, object dataItem)
         {
             // Requires the column's Binding to be a Binding whose Path names a property declared
             // directly on the row's type, and that property to be of an enumeration type.
@@ -31,12 +31,12 @@ namespace Avalonia.Controls
 
             var comboBox = new ComboBox
             {
-                Items = names,
+                ItemsSource = names,
                 DataContext = dataItem,
                 SelectedItem = property.GetValue(dataItem),
             };
             // The position chosen in the list is what gets written back through the binding.
-            comboBox[!SelectingItemsControl.SelectedIndexProperty] = Binding;
+            comboBox.Bind(SelectingItemsControl.SelectedIndexProperty, Binding);
             return comboBox;
         }
 
@@ -50,7 +50,7 @@ namespace Avalonia.Controls
         /// The selected item of the combo box, or null if the element is not a combo box.
         /// </returns>
         protected override object PrepareCellForEdit(
-            IControl editingElement,
+            Control editingElement,
             RoutedEventArgs editingEventArgs)
         {
             // Any other element yields null as the unedited value.
@@ -67,7 +67,7 @@ namespace Avalonia.Controls
         /// <param name="cell">Cell that will contain the generated element.</param>
         /// <param name="dataItem">Data item represented by the row that the specified cell belongs to.</param>
         /// <returns>A new combo box for the given data.</returns>
-        protected override IControl GenerateEditingElementDirect(DataGridCell cell, object dataItem)
+        protected override Control GenerateEditingElementDirect(DataGridCell cell, object dataItem)
         {
             // Viewing and editing share one kind of element, so entering edit mode swaps in an
             // identical drop-down.

@@ -1,0 +1,11 @@
+using System;
+
+namespace Avalonia.Controls
+{
+    /// <summary>
+    /// Provides data for the <see cref="DataGrid.CurrentCellChanged"/> event.
+    /// </summary>
+    public class DataGridCurrentCellChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the framework's IPlatformGraphicsContext: a GPU context.
+namespace Avalonia.Platform
+{
+    public interface IPlatformGraphicsContext
+    {
+    }
+}

@@ -1,8 +1,3 @@
-using Avalonia.Controls.Utils;
-using Avalonia.Layout;
-using Avalonia.LogicalTree;
-using Avalonia.Reactive;
-
 namespace Avalonia.Controls
 {
     /// <summary>

@@ -5,7 +5,7 @@ using PostIt.ViewModels;
 namespace PostIt.Views;
 
 /// <summary>
-/// List/Edit/Actions page.
+/// List/Edit/Actions page with navigation to Circles, ACL, and Signature dev panel.
 /// </summary>
 public partial class MainPage : ContentPage
 {

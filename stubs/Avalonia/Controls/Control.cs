@@ -56,6 +56,8 @@ namespace Avalonia.Controls
 
         public event EventHandler<KeyEventArgs>? KeyDown;
 
+        public event EventHandler<VisualTreeAttachmentEventArgs>? AttachedToVisualTree;
+
         internal override AvaloniaObject? InheritanceParent => Parent;
 
         internal override object? BindingSource => DataContext;
@@ -93,6 +95,14 @@ namespace Avalonia.Controls
             }
             value = null;
             return false;
+        }
+
+        /// <summary>Tells this control and its descendants that they joined the visual tree of <paramref name="root"/>.</summary>
+        internal void RaiseAttachedToVisualTree(Control root)
+        {
+            AttachedToVisualTree?.Invoke(this, new VisualTreeAttachmentEventArgs(root));
+            foreach (var child in _visualChildren.ToArray())
+                child.RaiseAttachedToVisualTree(root);
         }
 
         protected void AddVisualChild(Control child)

@@ -1,4 +1,5 @@
-// Stand-in for the framework's VisualExtensions: finding a control's descendant by type.
+// Stand-in for the framework's VisualExtensions: finding a control's descendant by type, listing its descendants.
+using System.Collections.Generic;
 using Avalonia.Controls;
 
 namespace Avalonia.VisualTree
@@ -18,6 +19,17 @@ namespace Avalonia.VisualTree
                     return found;
             }
             return null;
+        }
+
+        /// <summary>All descendants of the control, depth first.</summary>
+        public static IEnumerable<Control> GetVisualDescendants(this Control visual)
+        {
+            foreach (var child in visual.VisualChildren)
+            {
+                yield return child;
+                foreach (var descendant in child.GetVisualDescendants())
+                    yield return descendant;
+            }
         }
     }
 }

@@ -144,9 +144,10 @@ internal static class TextTracking
                 var localNext = index >= 0 && index < buffer.Length ? buffer[index].GlyphCluster - clusterStart : run.Length;
                 var relative = cluster - clusterStart;
                 // Line breaks keep the previous character's trailing gap, so a line ending in a
-                // newline still trims it.
+                // newline still trims it. The cluster that RemoveTerminalGap already trimmed (only
+                // line breaks follow it in the run) leaves no gap.
                 if (!IsBreak(buffer.Text.Span, relative))
-                    trailing = CanSpace(buffer.Text.Span, relative) && !(shaped.TerminalTrackingRemoved && localNext == run.Length)
+                    trailing = CanSpace(buffer.Text.Span, relative) && !(shaped.TerminalTrackingRemoved && !buffer.Text.Span[localNext..].ContainsAnyExcept("\n\r\u0085\u2028\u2029"))
                         && shaped.HasClusterTracking ? shaped.Properties.LetterSpacing ?? 0 : 0;
 
                 width += advance;

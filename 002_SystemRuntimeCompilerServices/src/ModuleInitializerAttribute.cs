@@ -1,3 +1,4 @@
+#if !NET5_0_OR_GREATER
 namespace System.Runtime.CompilerServices
 {
     /// <summary>
@@ -9,3 +10,4 @@ namespace System.Runtime.CompilerServices
     {
     }
 }
+#endif

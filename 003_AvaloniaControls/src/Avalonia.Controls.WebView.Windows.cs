@@ -15,6 +15,12 @@ interface INavigationCompletedHandlerDispatch : IWebViewControlNavigationComplet
     [FixedAddressValueType]
     static readonly NavigationCompletedVtable Vtable;
 
+    static unsafe INavigationCompletedHandlerDispatch()
+    {
+        ComWrappers.GetIUnknownImpl(out Vtable.QueryInterface, out Vtable.AddRef, out Vtable.Release);
+        Vtable.Invoke = (nint)(delegate* unmanaged[MemberFunction]<ComWrappers.ComInterfaceDispatch*, nint, void*, int>)&ABI_Invoke;
+    }
+
     /// <summary>
     /// Called directly from native code through the method table; no exception may cross this
     /// boundary, so every failure is returned as an HRESULT.

@@ -14,6 +14,23 @@ internal interface IWindowProviderNative : IWindowProvider
     [FixedAddressValueType]
     public static readonly WindowProviderVtable Vtable;
 
+    /// <summary>
+    /// Fills the table before its address is first taken: IUnknown from the runtime's ComWrappers,
+    /// then the two methods below.
+    /// </summary>
+    static unsafe IWindowProviderNative()
+    {
+        ComWrappers.GetIUnknownImpl(out var queryInterface, out var addRef, out var release);
+        Vtable = new WindowProviderVtable
+        {
+            QueryInterface = (void*)queryInterface,
+            AddRef = (void*)addRef,
+            Release = (void*)release,
+            SetVisualState = (delegate* unmanaged[MemberFunction]<ComWrappers.ComInterfaceDispatch*, WindowVisualState, int>)&ABI_SetVisualState,
+            Close = (delegate* unmanaged[MemberFunction]<ComWrappers.ComInterfaceDispatch*, int>)&ABI_Close,
+        };
+    }
+
     [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvMemberFunction) })]
     internal static unsafe int ABI_SetVisualState(ComWrappers.ComInterfaceDispatch* __this_native, WindowVisualState state)
     {

@@ -1,6 +1,7 @@
 using System;
 using Avalonia.Controls.Platform;
 using Avalonia.Controls.Rendering;
+using Avalonia.Input;
 using Avalonia.Media.Imaging;
 using Avalonia.OpenGL;
 using Avalonia.Platform;

@@ -3,7 +3,9 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Avalonia.Controls.Linux.Interop;
+using Avalonia.Controls.Rendering;
 using Avalonia.Input;
+using Avalonia.Media.Imaging;
 
 namespace Avalonia.Controls.Linux;
 
@@ -23,6 +25,35 @@ internal sealed unsafe class WpeLegacyViewBackend : IWpeViewBackend, IDisposable
     /// Scales wheel deltas into axis units: a delta.Y of -1.5 becomes -60.
     /// </summary>
     private const double GTK_AXIS_STEP_SIZE = 40d;
+
+    /// <summary>
+    /// Creates an SHM exportable of the initial size and wraps its view backend in a WebKit backend
+    /// that owns it from then on: WebKit calls OnBackendDestroyed when it lets the backend go.
+    /// </summary>
+    public WpeLegacyViewBackend(PixelSize initialSize)
+    {
+        EnsureBackendLibrary();
+        if (!WpeInterop.wpe_fdo_initialize_shm())
+            throw new InvalidOperationException("WPEBackend-fdo could not initialize shared-memory export.");
+
+        _selfHandle = GCHandle.Alloc(this);
+        // The client table is pinned: the exportable keeps its address and calls through it.
+        _shmClientHandle = GCHandle.Alloc(new WpeViewBackendExportableFdoClient
+        {
+            ExportShmBuffer = (nint)(delegate* unmanaged[Cdecl]<nint, nint, void>)&OnExportShmBuffer,
+        }, GCHandleType.Pinned);
+        _exportable = WpeInterop.wpe_view_backend_exportable_fdo_create(
+            (WpeViewBackendExportableFdoClient*)_shmClientHandle.AddrOfPinnedObject(),
+            GCHandle.ToIntPtr(_selfHandle), (uint)initialSize.Width, (uint)initialSize.Height);
+        if (_exportable == IntPtr.Zero)
+        {
+            FreeHandles();
+            throw new InvalidOperationException("Failed to create the WPE exportable view backend.");
+        }
+        _viewBackend = WpeInterop.wpe_view_backend_exportable_fdo_get_view_backend(_exportable);
+        _wkBackend = WpeInterop.webkit_web_view_backend_new(_viewBackend, &OnBackendDestroyed, GCHandle.ToIntPtr(_selfHandle));
+        _exportableOwnedByWebKit = _wkBackend != IntPtr.Zero;
+    }
 
     public static void EnsureBackendLibrary()
     {
@@ -116,6 +147,38 @@ internal sealed unsafe class WpeLegacyViewBackend : IWpeViewBackend, IDisposable
         {
             ReleaseShmBuffer(_pendingShmExportedBuffer);
             _pendingShmExportedBuffer = IntPtr.Zero;
+        }
+    }
+
+    /// <summary>
+    /// Copies the pending SHM frame into the producer's next bitmap, then hands the buffer back to
+    /// WebKit. Rows are copied up to the shorter of the two strides.
+    /// </summary>
+    public void CopyFrame(FrameChainBase<WriteableBitmap, PixelSize>.IProducer producer)
+    {
+        var exported = _pendingShmExportedBuffer;
+        if (exported == IntPtr.Zero)
+            return;
+        var shmBuffer = WpeInterop.wpe_fdo_shm_exported_buffer_get_shm_buffer(exported);
+        WpeInterop.wl_shm_buffer_begin_access(shmBuffer);
+        try
+        {
+            var width = WpeInterop.wl_shm_buffer_get_width(shmBuffer);
+            var height = WpeInterop.wl_shm_buffer_get_height(shmBuffer);
+            var sourceStride = WpeInterop.wl_shm_buffer_get_stride(shmBuffer);
+            var data = (byte*)WpeInterop.wl_shm_buffer_get_data(shmBuffer);
+            if (data == null || width <= 0 || height <= 0)
+                return;
+            using var lease = producer.GetNextFrame(new PixelSize(width, height), out var bitmap);
+            using var framebuffer = bitmap.Lock();
+            var rowBytes = Math.Min(sourceStride, framebuffer.RowBytes);
+            for (var y = 0; y < height; y++)
+                Buffer.MemoryCopy(data + y * sourceStride, (byte*)(framebuffer.Address + y * framebuffer.RowBytes), framebuffer.RowBytes, rowBytes);
+        }
+        finally
+        {
+            WpeInterop.wl_shm_buffer_end_access(shmBuffer);
+            ReleaseShmBuffer(exported);
         }
     }
 

@@ -44,6 +44,17 @@ internal sealed class WpePlatformViewBackend : IWpeViewBackend
 
     public Func<bool>? FrameReady { get; set; }
 
+    public unsafe void Attach(nint webView, float scale)
+    {
+        _view = WpePlatformInterop.webkit_web_view_get_wpe_view(webView);
+        _toplevel = WpePlatformInterop.wpe_view_get_toplevel(_view);
+        _selfHandle = GCHandle.Alloc(this);
+        _bufferRenderedHandler = WpePlatformInterop.g_signal_connect_data(_view, "buffer-rendered",
+            &OnBufferRendered, GCHandle.ToIntPtr(_selfHandle), nint.Zero, 0);
+        SetSize((uint)_initialSize.Width, (uint)_initialSize.Height);
+        SetScale(scale);
+    }
+
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvCdecl)])]
     private static void OnBufferRendered(nint view, nint buffer, nint userData)
     {

@@ -1,5 +1,7 @@
+using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Versioning;
+using System.Threading.Tasks;
 using Avalonia.Controls.Macios.Interop;
 using Avalonia.Controls.Macios.Interop.AuthenticationServices;
 using Avalonia.Platform;

@@ -4,17 +4,6 @@ namespace Avalonia.Controls.Macios.Interop
 {
     internal partial class NSError : NSObject
     {
-        /// <summary>
-        /// The selectors are looked up once per process and reused by every conversion.
-        /// </summary>
-        static NSError()
-        {
-            s_localizedDescription = Libobjc.sel_getUid("localizedDescription");
-            s_domain = Libobjc.sel_getUid("domain");
-            s_code = Libobjc.sel_getUid("code");
-            s_userInfo = Libobjc.sel_getUid("userInfo");
-        }
-
         public static NSErrorException ToException(IntPtr nsError)
         {
             // A null error pointer throws here instead of producing an exception with empty

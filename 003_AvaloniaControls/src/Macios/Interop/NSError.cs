@@ -6,6 +6,14 @@ namespace Avalonia.Controls.Macios.Interop;
 
 internal partial class NSError : NSObject
 {
+    private static readonly nint s_localizedDescription;
+    private static readonly nint s_domain;
+    private static readonly nint s_code;
+    private static readonly nint s_userInfo;
+
+    /// <summary>
+    /// The selectors are looked up once per process and reused by every conversion.
+    /// </summary>
     static NSError()
     {
         s_localizedDescription = Libobjc.sel_getUid("localizedDescription");

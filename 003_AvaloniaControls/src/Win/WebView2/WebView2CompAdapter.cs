@@ -4,9 +4,11 @@
  */
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
 
 namespace Avalonia.Controls.Win.WebView2;
 
+[SupportedOSPlatform("windows10.0.17763.0")]
 internal class WebView2CompAdapter : WebView2BaseAdapter
 {
     public override IntPtr Handle

@@ -7,6 +7,10 @@ namespace Avalonia.Native.Interop.Impl
 {
     internal class __MicroComIAvnMetalRenderTargetVTable : MicroComVtblBase
     {
+        unsafe public __MicroComIAvnMetalRenderTargetVTable()
+        {
+            AddMethod((delegate* unmanaged[Stdcall]<void*, void**, int>)&BeginDrawing);
+        }
         
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         unsafe delegate int BeginDrawingDelegate(void* @this, void** ret);

@@ -23,7 +23,7 @@ namespace Avalonia.Native.Interop.Impl
             {
                 __managedThis = (IAvnPurchaseTransaction)global::MicroCom.Runtime.MicroComRuntime.GetObjectFromCcw(new global::System.IntPtr(@this));
                 var __result = __managedThis.ProductID;
-                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, addRef: true);
+                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, owned: true);
             }
             catch (global::System.Runtime.InteropServices.COMException __exception__)
             {
@@ -57,7 +57,7 @@ namespace Avalonia.Native.Interop.Impl
             {
                 __managedThis = (IAvnPurchaseTransaction)global::MicroCom.Runtime.MicroComRuntime.GetObjectFromCcw(new global::System.IntPtr(@this));
                 var __result = __managedThis.TransactionID;
-                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, addRef: true);
+                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, owned: true);
             }
             catch (global::System.Runtime.InteropServices.COMException __exception__)
             {
@@ -88,7 +88,7 @@ namespace Avalonia.Native.Interop.Impl
             {
                 __managedThis = (IAvnPurchaseTransaction)global::MicroCom.Runtime.MicroComRuntime.GetObjectFromCcw(new global::System.IntPtr(@this));
                 var __result = __managedThis.Error;
-                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, addRef: true);
+                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, owned: true);
             }
             catch (global::System.Runtime.InteropServices.COMException __exception__)
             {
@@ -111,7 +111,7 @@ namespace Avalonia.Native.Interop.Impl
         /// native code only as the enum's default value.
         /// </summary>
         [global::System.Runtime.InteropServices.UnmanagedCallersOnly(CallConvs = new global::System.Type[] { typeof(global::System.Runtime.CompilerServices.CallConvStdcall) })]
-        private static global::Avalonia.Native.Interop.Impl.AvnPaymentTransactionState GetState(void* @this)
+        private static global::Avalonia.Native.Interop.AvnPaymentTransactionState GetState(void* @this)
         {
             IAvnPurchaseTransaction __managedThis = null;
 
@@ -132,7 +132,7 @@ namespace Avalonia.Native.Interop.Impl
         }
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        private delegate global::Avalonia.Native.Interop.Impl.AvnPaymentTransactionState GetStateDelegate(void* @this);
+        private delegate global::Avalonia.Native.Interop.AvnPaymentTransactionState GetStateDelegate(void* @this);
 
         /// <summary>
         /// Module initializer, so the vtable is in place before any managed transaction object is

@@ -153,7 +153,7 @@ namespace Avalonia.Native.Interop.Impl
                 // The pointer is handed out with an added reference, so the native caller owns
                 // that reference and must release it.
                 var __result = __managedThis.AppStoreReceiptURL;
-                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, addRef: true);
+                *ppv = (void*)global::MicroCom.Runtime.MicroComRuntime.GetNativePointer<IAvnString>(__result, owned: true);
             }
             catch (global::System.Runtime.InteropServices.COMException __exception__)
             {

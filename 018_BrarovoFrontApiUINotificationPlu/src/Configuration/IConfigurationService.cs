@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.UINotificationPlugin.Configuration
+{
+    public interface IConfigurationService
+    {
+        ConfigurationModel Model { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the method-table structs of the UI Automation provider interfaces that the castable
+// interfaces pin (ComInterfaces.cs). Nothing reads or fills them, so they are declared empty.
+namespace Avalonia.Win32.Automation.Interop
+{
+    internal struct ExtendedProviderVtable { }
+    internal struct RawElementFragmentRootVtable { }
+    internal struct GridItemProviderVtable { }
+    internal struct GridProviderVtable { }
+    internal struct AutomationSupportVtable { }
+    internal struct DropTargetVtable { }
+    internal struct LegacyAccessibleVtable { }
+    internal struct GridItemVtable { }
+}

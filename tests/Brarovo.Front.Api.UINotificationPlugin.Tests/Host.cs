@@ -1,0 +1,128 @@
+using System.Reactive.Subjects;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Threading;
+using Brarovo.Front.Api;
+using Brarovo.Front.Api.Data.Organization;
+using Brarovo.Front.Api.Data.Security;
+using Brarovo.Front.Api.UINotificationPlugin;
+using Brarovo.Front.Api.UINotificationPlugin.Views;
+
+[assembly: AvaloniaTestApplication(typeof(Brarovo.Front.Api.UINotificationPlugin.Tests.TestApp))]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Brarovo.Front.Api.UINotificationPlugin.Tests;
+
+public static class TestApp
+{
+    public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+}
+
+/// <summary>The host's part after its licence check: the services it hands the plug-in through PluginContext.</summary>
+sealed class Host : ILog, INotificationService, IOperationService
+{
+    public readonly List<string> Lines = new();
+    public readonly Subject<bool> Link = new();
+    public readonly List<(Terminal Terminal, Credentials Credentials)> Changes = new();
+    public readonly Credentials Credentials = new();
+    public readonly Terminal Main = new() { Name = "Касса 1", Address = "localhost:8101" };
+    public readonly Terminal Standby = new() { Name = "Касса 2", Address = "localhost:8102" };
+    public bool IsMain, Connected = true, HasStandby = true;
+
+    public static Host Set(Action<Host>? setup = null)
+    {
+        var host = new Host();
+        setup?.Invoke(host);
+        PluginContext.Log = host;
+        PluginContext.Notifications = host;
+        PluginContext.Operations = host;
+        return host;
+    }
+
+    public bool Logged(string text) { lock (Lines) return Lines.Any(l => l.Contains(text)); }
+    public void Info(string message) { lock (Lines) Lines.Add("INFO " + message); }
+    public void Warn(string message) { lock (Lines) Lines.Add("WARN " + message); }
+    public void Error(string message) { lock (Lines) Lines.Add("ERROR " + message); }
+    public void Error(string message, Exception exception) { lock (Lines) Lines.Add($"ERROR {message} {exception.GetType().Name}"); }
+    public IObservable<bool> ConnectionToMainTerminalChanged => Link;
+    public HostTerminalSettings GetHostTerminalSettings() => new() { IsMainTerminal = IsMain };
+    public bool IsConnectedToMainTerminal() => Connected;
+    public TerminalsGroup GetHostTerminalsGroup() => new() { MainTerminal = Main, StandbyTerminals = HasStandby ? [Standby] : [] };
+    public Credentials GetDefaultCredentials() => Credentials;
+    public void ChangeGroupMainTerminal(Terminal terminal, Credentials credentials) { lock (Changes) Changes.Add((terminal, credentials)); }
+}
+
+/// <summary>Drives the headless UI thread while the plug-in's workers wait on it.</summary>
+static class Ui
+{
+    public static readonly List<MessageBoxWindow> Open = new();
+
+    static Ui()
+    {
+        Window.WindowOpenedEvent.AddClassHandler<MessageBoxWindow>((w, _) => Open.Add(w));
+        Window.WindowClosedEvent.AddClassHandler<MessageBoxWindow>((w, _) => Open.Remove(w));
+    }
+
+    public static void PumpUntil(Func<bool> done, int ms = 5000)
+    {
+        for (var end = DateTime.UtcNow.AddMilliseconds(ms); !done(); Thread.Sleep(10))
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            Dispatcher.UIThread.RunJobs();
+        }
+    }
+
+    /// <summary>Lets the workers run a while, for what must not happen.</summary>
+    public static void Pump(int ms = 300)
+    {
+        for (var end = DateTime.UtcNow.AddMilliseconds(ms); DateTime.UtcNow < end; Thread.Sleep(10))
+            Dispatcher.UIThread.RunJobs();
+    }
+
+    public static MessageBoxWindow Dialog()
+    {
+        PumpUntil(() => Open.Count > 0);
+        Dispatcher.UIThread.RunJobs();
+        return Open[^1];
+    }
+
+    public static void Click(Button button)
+    {
+        var window = (Window)TopLevel.GetTopLevel(button)!;
+        var point = button.TranslatePoint(new Point(button.Bounds.Width / 2, button.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(point, MouseButton.Left);
+        window.MouseUp(point, MouseButton.Left);
+    }
+
+    public static void Dispose(IDisposable plugin)
+    {
+        var disposing = Task.Run(plugin.Dispose);
+        PumpUntil(() => disposing.IsCompleted);
+        disposing.GetAwaiter().GetResult();
+    }
+}
+
+/// <summary>Replaces the plug-in's settings file for one test and puts the shipped one back.</summary>
+sealed class SettingsFile : IDisposable
+{
+    static readonly string PathBesideAssembly = Path.ChangeExtension(typeof(UINotificationPlugin).Assembly.Location, ".json");
+    readonly string? _shipped = File.Exists(PathBesideAssembly) ? File.ReadAllText(PathBesideAssembly) : null;
+
+    public SettingsFile(string? content)
+    {
+        if (content is null)
+            File.Delete(PathBesideAssembly);
+        else
+            File.WriteAllText(PathBesideAssembly, content);
+    }
+
+    public void Dispose()
+    {
+        if (_shipped is null)
+            File.Delete(PathBesideAssembly);
+        else
+            File.WriteAllText(PathBesideAssembly, _shipped);
+    }
+}

@@ -1,4 +1,4 @@
-// Stand-in for the Yavsc blog server that PostIt calls: an in-memory minimal API bound to 127.0.0.1
+// Stand-in for the blog server that PostIt calls: an in-memory minimal API bound to 127.0.0.1
 // (posts, search, publish, a post's ACL by circle, the user's circles and their members, user search).
 namespace Yavsc.Blogspot;
 

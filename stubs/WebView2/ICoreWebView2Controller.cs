@@ -10,9 +10,7 @@ namespace Avalonia.Controls.Win.WebView2.Interop;
 [Guid("F9E79784-E14F-59D5-898B-23917F88EB21")]
 internal partial interface ICoreWebView2Controller
 {
-    void SetIsVisible(int isVisible);
     void SetBounds(global::Windows.Win32.Foundation.RECT bounds);
-    void MoveFocus(COREWEBVIEW2_MOVE_FOCUS_REASON reason);
     void add_MoveFocusRequested(ICoreWebView2MoveFocusRequestedEventHandler eventHandler, out EventRegistrationToken token);
     void add_GotFocus(ICoreWebView2FocusChangedEventHandler eventHandler, out EventRegistrationToken token);
     void Close();

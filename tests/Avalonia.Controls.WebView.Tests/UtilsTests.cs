@@ -46,8 +46,6 @@ public class UtilsTests
     public void Bitmap_frame_chain_reuses_equal_sizes_and_publishes_on_release()
     {
         using var chain = new BitmapFrameChain(PixelFormat.Bgra8888, AlphaFormat.Premul);
-        var published = 0;
-        chain.FramePublished += () => published++;
 
         var lease = chain.Producer.GetNextFrame(new PixelSize(4, 2), out var first);
         Assert.Null(chain.CurrentFrame);
@@ -55,7 +53,6 @@ public class UtilsTests
             (first.PixelSize, first.Dpi, first.Format, first.AlphaFormat));
         lease.Dispose();
         Assert.Same(first, chain.CurrentFrame);
-        Assert.Equal(1, published);
 
         chain.Producer.GetNextFrame(new PixelSize(4, 2), out var second).Dispose();
         chain.Producer.GetNextFrame(new PixelSize(4, 2), out var third).Dispose();

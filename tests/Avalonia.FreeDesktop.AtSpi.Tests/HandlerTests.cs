@@ -129,8 +129,8 @@ public class HandlerTests
         var item = new AtSpiAccessibleCacheItem(reference, reference, reference, 0, 1, new() { "org.a11y.atspi.Accessible" }, "n", 7, "d", new() { 1u, 0u });
         Assert.Equal(item, AtSpiAccessibleCacheItem.FromDbusStruct(item.ToDbusStruct()));
 
-        Assert.Throws<ArgumentNullException>(() => AtSpiObjectReference.FromDbusStruct(null!));
-        Assert.Throws<InvalidCastException>(() => AtSpiRect.FromDbusStruct(new DBusStruct(1, 2, 3, "4")));
+        Assert.Throws<ArgumentNullException>(() => AtSpiAction.FromDbusStruct(null!));
+        Assert.Throws<InvalidCastException>(() => AtSpiAction.FromDbusStruct(new DBusStruct("a", "b", 3)));
         // Signatures of values are worked out from their CLR types, registered records included.
         Assert.Equal("(ua(so))", DBusSignature.Infer(new AtSpiRelationEntry(1, new() { reference })));
         Assert.Equal("(souua(iisi)u(bbb))", new DBusVariant(new AtSpiKeystrokeListener(":1.1", new DBusObjectPath("/l"), 0, 1, new() { key }, 0, mode).ToDbusStruct()).Signature);

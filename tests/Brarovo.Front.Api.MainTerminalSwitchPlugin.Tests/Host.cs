@@ -9,7 +9,6 @@ using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Organization;
 using Brarovo.Front.Api.Data.Security;
 using Brarovo.Front.Api.MainTerminalSwitchPlugin;
-using Brarovo.Front.Api.MainTerminalSwitchPlugin.Helpers;
 using Brarovo.Front.Api.MainTerminalSwitchPlugin.Views;
 
 [assembly: AvaloniaTestApplication(typeof(Brarovo.Front.Api.MainTerminalSwitchPlugin.Tests.TestApp))]
@@ -51,12 +50,14 @@ sealed class Host : ILog, INotificationService, IOperationService
     public void Error(string message, Exception exception) { lock (Lines) Lines.Add($"ERROR {message} {exception.GetType().Name}"); }
     public IObservable<bool> ConnectionToMainTerminalChanged => Observable.Defer(() =>
     {
-        SubscribedBeforeStartup = !InitHelper.NotificationsHandlerWaitHandle.WaitOne(0);
+        // Neither Startup nor its handler factory may be on the stack: the plug-in subscribes before them.
+        SubscribedBeforeStartup = !new System.Diagnostics.StackTrace().GetFrames()
+            .Any(f => f.GetMethod()?.DeclaringType?.FullName?.StartsWith(typeof(Startup).FullName!) == true);
         return Link;
     });
     public HostTerminalSettings GetHostTerminalSettings() => new() { IsMainTerminal = IsMain };
     public bool IsConnectedToMainTerminal() => Connected;
-    public TerminalsGroup GetHostTerminalsGroup() => new() { MainTerminal = Main, StandbyTerminals = HasStandby ? [Standby] : [] };
+    public TerminalsGroup GetHostTerminalsGroup() => new() { MainTerminal = Main, StandbyTerminals = HasStandby ? [Standby, new() { Name = "Касса 3", Address = "localhost:8103" }] : [] };
     public Credentials GetDefaultCredentials() => Credentials;
     public void ChangeGroupMainTerminal(Terminal terminal, Credentials credentials) { lock (Changes) Changes.Add((terminal, credentials)); }
 }

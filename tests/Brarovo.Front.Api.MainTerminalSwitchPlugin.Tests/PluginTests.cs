@@ -81,6 +81,19 @@ public class PluginTests
     }
 
     [AvaloniaFact]
+    public void OnTheMainTerminal_ALostLinkShowsNoDialog()
+    {
+        var host = Host.Set(h => h.IsMain = true);
+        var plugin = new MainTerminalSwitchPlugin();
+
+        host.Link.OnNext(false);
+        Ui.PumpUntil(() => host.Logged("Host terminal is main"));
+        Ui.Pump();
+        Assert.Empty(Ui.Open);
+        Ui.Dispose(plugin);
+    }
+
+    [AvaloniaFact]
     public void Dispose_ClosesTheOpenDialog_AndEndsTheSubscription()
     {
         var host = Host.Set();

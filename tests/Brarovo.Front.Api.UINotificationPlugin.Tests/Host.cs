@@ -49,7 +49,7 @@ sealed class Host : ILog, INotificationService, IOperationService
     public IObservable<bool> ConnectionToMainTerminalChanged => Link;
     public HostTerminalSettings GetHostTerminalSettings() => new() { IsMainTerminal = IsMain };
     public bool IsConnectedToMainTerminal() => Connected;
-    public TerminalsGroup GetHostTerminalsGroup() => new() { MainTerminal = Main, StandbyTerminals = HasStandby ? [Standby] : [] };
+    public TerminalsGroup GetHostTerminalsGroup() => new() { MainTerminal = Main, StandbyTerminals = HasStandby ? [Standby, new() { Name = "Касса 3", Address = "localhost:8103" }] : [] };
     public Credentials GetDefaultCredentials() => Credentials;
     public void ChangeGroupMainTerminal(Terminal terminal, Credentials credentials) { lock (Changes) Changes.Add((terminal, credentials)); }
 }

@@ -32,11 +32,6 @@ internal abstract class FrameChainBase<TFrame, TArg> : IDisposable where TFrame 
     public IProducer Producer { get; }
 
     /// <summary>
-    /// Raised after a frame is published.
-    /// </summary>
-    public event Action? FramePublished;
-
-    /// <summary>
     /// The last published frame, or null before the first one.
     /// </summary>
     public TFrame? CurrentFrame
@@ -79,7 +74,6 @@ internal abstract class FrameChainBase<TFrame, TArg> : IDisposable where TFrame 
             (_frontArg, _backArg) = (_backArg, _frontArg);
             _leased = false;
         }
-        FramePublished?.Invoke();
     }
 
     public void Dispose()

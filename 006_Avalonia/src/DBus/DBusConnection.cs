@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -45,12 +44,6 @@ internal sealed class DBusConnection : IDBusConnection, IDisposable
         }
         return new DBusConnection(connection);
     }
-
-    /// <summary>
-    /// Connects to the session bus named by DBUS_SESSION_BUS_ADDRESS.
-    /// </summary>
-    public static Task<DBusConnection> ConnectSessionAsync() =>
-        ConnectAsync(Protocol.DBusAddress.Session ?? throw new InvalidOperationException("No session bus address is set."));
 
     public string? UniqueName => _connection.UniqueName;
 
@@ -314,7 +307,7 @@ internal sealed class DBusConnection : IDBusConnection, IDisposable
     }
 
     // Writing: the signature drives the layout; values may be the CLR types reading gives, or any
-    // IDBusStructConvertible, tuple, enumerable or dictionary of the right shape.
+    // IDBusStructConvertible, enumerable or dictionary of the right shape.
 
     private static void WriteBody(ref MessageWriter writer, string signature, object[] body)
     {
@@ -357,7 +350,6 @@ internal sealed class DBusConnection : IDBusConnection, IDisposable
                 {
                     DBusStruct s => s,
                     IDBusStructConvertible c => c.ToDbusStruct(),
-                    ITuple t => TupleFields(t),
                     _ => throw new ArgumentException($"A {value.GetType()} cannot be written as {signature}."),
                 };
                 if (values.Count != fields.Count)
@@ -391,13 +383,5 @@ internal sealed class DBusConnection : IDBusConnection, IDisposable
             }
         }
         throw new NotSupportedException($"Unknown D-Bus type '{signature}'.");
-    }
-
-    private static DBusStruct TupleFields(ITuple tuple)
-    {
-        var values = new object[tuple.Length];
-        for (int i = 0; i < values.Length; i++)
-            values[i] = tuple[i]!;
-        return new DBusStruct(values);
     }
 }

@@ -86,7 +86,7 @@ internal interface IDBusConnection
 {
     /// <summary>
     /// Sends a method call whose argument signature follows the CLR types of <paramref name="args"/>
-    /// and returns the reply. An error reply is thrown as a DBusException.
+    /// and returns the reply. An error reply is thrown as Tmds.DBus.Protocol's DBusErrorReplyException.
     /// </summary>
     Task<DBusMessage> CallMethodAsync(string? destination, DBusObjectPath path, string iface, string member, CancellationToken cancellationToken, params object[] args);
 

@@ -106,6 +106,20 @@ public class PluginTests
         Assert.Empty(Ui.Open);
         Assert.True(host.Logged("Dialog was closed"));
         Assert.False(host.Link.HasObservers);
+
+        // The link lost just before Dispose while the UI thread is busy for a while: a dialog about to
+        // open never opens or is closed, nothing throws on the UI thread and Dispose returns.
+        for (var hold = 0; hold <= 100; hold += 25)
+        {
+            var lost = Host.Set();
+            Ui.Dispose(new MainTerminalSwitchPlugin(), () =>
+            {
+                lost.Link.OnNext(false);
+                SpinWait.SpinUntil(() => lost.Logged("No process names specified"), 5000);
+            }, hold);
+            Ui.Pump(50);
+            Assert.Empty(Ui.Open);
+        }
     }
 }
 

@@ -90,6 +90,16 @@ public class PluginTests
         Ui.Dispose(plugin);
         Assert.Empty(Ui.Open);
         Assert.Empty(host.Changes);
+
+        // The link lost just before Dispose: a dialog task cancelled before it started makes
+        // Dispose throw nothing.
+        for (var i = 0; i < 10; i++)
+        {
+            var lost = Host.Set();
+            Ui.Dispose(new UINotificationPlugin(), () => lost.Link.OnNext(false));
+            Ui.Pump(50);
+            Assert.Empty(Ui.Open);
+        }
     }
 
     [Fact]

@@ -48,9 +48,14 @@ static class Ui
         window.MouseUp(point, MouseButton.Left);
     }
 
-    public static void Dispose(IDisposable plugin)
+    /// <summary>
+    /// Disposes on a worker, right after <paramref name="before"/> on the same worker; the UI thread runs
+    /// no job for the first <paramref name="holdMs"/>.
+    /// </summary>
+    public static void Dispose(IDisposable plugin, Action? before = null, int holdMs = 0)
     {
-        var disposing = Task.Run(plugin.Dispose);
+        var disposing = Task.Run(() => { before?.Invoke(); plugin.Dispose(); });
+        Thread.Sleep(holdMs);
         PumpUntil(() => disposing.IsCompleted);
         disposing.GetAwaiter().GetResult();
     }

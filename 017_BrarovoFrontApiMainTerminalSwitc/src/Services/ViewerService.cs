@@ -67,19 +67,27 @@ internal class ViewerService : IViewerService
         using var closeCts = CancellationTokenSource.CreateLinkedTokenSource(token, _disposeCts.Token);
         MessageBoxWindow? window = null;
 
+        // Resolved and filled on the calling thread, as the plug-in's scope may be disposed before the
+        // posted step runs. The view model raises no change for the buttons and texts, so it is
+        // filled before it becomes the window's data context.
+        var viewModel = _serviceProvider.GetRequiredService<MessageBoxViewModel>();
+        viewModel.Header = header;
+        viewModel.Content = content;
+        viewModel.MessageBoxButtons = messageBoxButtons;
+        viewModel.CustomButtonLeftText = customButtonLeftText;
+        viewModel.CustomButtonMiddleText = customButtonMiddleText;
+        viewModel.CustomButtonRightText = customButtonRightText;
+
         Dispatcher.UIThread.Post(() =>
         {
-            // The view model raises no change for the buttons and texts, so it is filled before it
-            // becomes the window's data context.
-            var viewModel = _serviceProvider.GetRequiredService<MessageBoxViewModel>();
-            viewModel.Header = header;
-            viewModel.Content = content;
-            viewModel.MessageBoxButtons = messageBoxButtons;
-            viewModel.CustomButtonLeftText = customButtonLeftText;
-            viewModel.CustomButtonMiddleText = customButtonMiddleText;
-            viewModel.CustomButtonRightText = customButtonRightText;
+            // A dialog cancelled before it opens releases the waiter instead.
+            if (closeCts.IsCancellationRequested)
+            {
+                closed.Set();
+                return;
+            }
 
-            window = ActivatorUtilities.CreateInstance<MessageBoxWindow>(_serviceProvider, viewModel);
+            window = new MessageBoxWindow(viewModel);
             window.Closed += (_, _) => closed.Set();
 
             if (parentHandle != IntPtr.Zero && OperatingSystem.IsWindows() && window.TryGetPlatformHandle() is { } handle)
@@ -92,7 +100,7 @@ internal class ViewerService : IViewerService
         using (closeCts.Token.Register(() => Dispatcher.UIThread.Post(() => window?.Close())))
             closed.Wait();
 
-        return window!.Result;
+        return window?.Result;
     }
 
     public void Dispose()

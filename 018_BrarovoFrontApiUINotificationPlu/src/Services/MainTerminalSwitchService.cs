@@ -226,7 +226,8 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
             lock (_initSyncObject)
             {
                 _connectionToMainTerminalChangedSubscription?.Dispose();
-                // Cancelling first closes any open dialog so the Wait below can finish.
+                // Cancelling first closes any open dialog so the wait below can finish; a dialog task
+                // cancelled before it started ends cancelled, which the wait does not throw for.
                 _connectionToMainTerminalChangedCts.Cancel();
                 _connectionToMainTerminalChangedCts.Dispose();
 
@@ -235,7 +236,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
 
                 // Holds the lock while waiting; the task itself never takes this lock, so it
                 // cannot deadlock on it.
-                _notificationsTask.Wait();
+                _notificationsTask.ConfigureAwait(ConfigureAwaitOptions.SuppressThrowing).GetAwaiter().GetResult();
                 _notificationsTask.Dispose();
             }
         }

@@ -77,6 +77,20 @@ namespace Avalonia.DataGridTests
         }
 
         [Fact]
+        public void Moving_the_current_cell_keeps_the_edited_value()
+        {
+            var item = new Item { Price = 1m };
+            var grid = Grid(new DataGridNumericColumn { Binding = new Binding("Price"), FormatString = "N2" }, item, new Item());
+
+            grid.SetCurrentCell(0, 0);
+            Assert.True(grid.BeginEdit());
+            ((NumericUpDown)Cell(grid, 0)).Value = 7m;
+            grid.SetCurrentCell(0, 1);
+            Assert.Equal(7m, item.Price);
+            Assert.Equal("7.00", ((TextBlock)Cell(grid, 0)).Text);
+        }
+
+        [Fact]
         public void Progress_bar_column_is_read_only_and_shows_a_percentage()
         {
             var column = new DataGridProgressBarColumn { Binding = new Binding("Progress"), ShowProgressText = true, IsReadOnly = false };

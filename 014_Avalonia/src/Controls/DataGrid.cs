@@ -69,13 +69,13 @@ namespace Avalonia.Controls
         internal bool IsSlotVisible(int slot) => DisplayData.GetDisplayedElement(slot) != null;
 
         /// <summary>
-        /// Makes the cell at the column index and slot current, cancelling an edit in progress.
+        /// Makes the cell at the column index and slot current, committing an edit in progress.
         /// </summary>
         internal void SetCurrentCell(int columnIndex, int slot)
         {
             if (columnIndex == CurrentColumnIndex && slot == CurrentSlot)
                 return;
-            CancelEdit();
+            CommitEdit();
             CurrentColumnIndex = columnIndex;
             CurrentSlot = slot;
             CurrentCellChanged?.Invoke(this, new DataGridCurrentCellChangedEventArgs());
@@ -112,6 +112,19 @@ namespace Avalonia.Controls
                 return false;
             _editingCell = null;
             cell.OwningColumn.CancelCellEditInternal(cell.Content as Control, _uneditedValue);
+            cell.Content = cell.OwningColumn.GenerateElementInternal(cell, cell.OwningRow.DataContext);
+            return true;
+        }
+
+        /// <summary>
+        /// Ends the edit of the current cell, keeping the edited value, and shows the display element again.
+        /// </summary>
+        public bool CommitEdit()
+        {
+            var cell = _editingCell;
+            if (cell == null)
+                return false;
+            _editingCell = null;
             cell.Content = cell.OwningColumn.GenerateElementInternal(cell, cell.OwningRow.DataContext);
             return true;
         }

@@ -55,6 +55,12 @@ public class BusTests(PrivateBus bus)
         Assert.Equal("org.freedesktop.DBus.Error.UnknownInterface", notServed.ErrorName);
         var badArgs = await Assert.ThrowsAsync<DBusErrorReplyException>(() => Call("org.a11y.atspi.Text", "GetText", "0", "1"));
         Assert.Equal("org.freedesktop.DBus.Error.InvalidArgs", badArgs.ErrorName);
+
+        // A served method that throws fails that call only: the connection goes on serving.
+        var failed = await Assert.ThrowsAsync<DBusErrorReplyException>(() => Call("org.a11y.atspi.Accessible", "GetChildAtIndex", 99));
+        Assert.Equal("org.freedesktop.DBus.Error.Failed", failed.ErrorName);
+        Assert.Contains("no child 99", failed.Message);
+        Assert.Equal("h", (await Call("org.a11y.atspi.Text", "GetText", 1, 2)).Body[0]);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Avalonia.FreeDesktop.AtSpi.DBusXml;
 namespace Avalonia.FreeDesktop.AtSpi.Tests;
 
 /// <summary>
-/// A served accessible text field: real text, caret and value state; the members no test reaches throw.
+/// A served accessible text field: real text, caret and value state, no children; the members no test reaches throw.
 /// </summary>
 internal sealed class FakeAccessible : IOrgA11yAtspiText, IOrgA11yAtspiEditableText, IOrgA11yAtspiValue, IOrgA11yAtspiAccessible, IOrgA11yAtspiCache
 {
@@ -70,7 +70,7 @@ internal sealed class FakeAccessible : IOrgA11yAtspiText, IOrgA11yAtspiEditableT
     public ValueTask<bool> CutTextAsync(int startPos, int endPos) => throw new NotImplementedException();
     public ValueTask<bool> DeleteTextAsync(int startPos, int endPos) => throw new NotImplementedException();
     public ValueTask<bool> PasteTextAsync(int position) => throw new NotImplementedException();
-    public ValueTask<AtSpiObjectReference> GetChildAtIndexAsync(int index) => throw new NotImplementedException();
+    public ValueTask<AtSpiObjectReference> GetChildAtIndexAsync(int index) => throw new ArgumentOutOfRangeException(nameof(index), "no child " + index);
     public ValueTask<List<AtSpiObjectReference>> GetChildrenAsync() => throw new NotImplementedException();
     public ValueTask<int> GetIndexInParentAsync() => throw new NotImplementedException();
     public ValueTask<uint> GetRoleAsync() => throw new NotImplementedException();

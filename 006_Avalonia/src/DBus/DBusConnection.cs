@@ -189,23 +189,33 @@ internal sealed class DBusConnection : IDBusConnection, IDisposable
                 context.ReplyError("org.freedesktop.DBus.Error.InvalidArgs", ex.Message);
                 return;
             }
-            var reply = await owner.DispatchAsync(target, path, request).ConfigureAwait(false);
-            if (reply == null || context.NoReplyExpected)
-                return;
-            if (reply.Type == DBusMessageType.Error)
-            {
-                context.ReplyError(reply.ErrorName!, reply.Body.Length > 0 ? reply.Body[0] as string : null);
-                return;
-            }
-            var writer = context.CreateReplyWriter(reply.Signature.Length == 0 ? null! : reply.Signature);
             try
             {
-                WriteBody(ref writer, reply.Signature, reply.Body);
-                context.Reply(writer.CreateMessage());
+                var reply = await owner.DispatchAsync(target, path, request).ConfigureAwait(false);
+                if (reply == null || context.NoReplyExpected)
+                    return;
+                if (reply.Type == DBusMessageType.Error)
+                {
+                    context.ReplyError(reply.ErrorName!, reply.Body.Length > 0 ? reply.Body[0] as string : null);
+                    return;
+                }
+                var writer = context.CreateReplyWriter(reply.Signature.Length == 0 ? null! : reply.Signature);
+                try
+                {
+                    WriteBody(ref writer, reply.Signature, reply.Body);
+                    context.Reply(writer.CreateMessage());
+                }
+                finally
+                {
+                    writer.Dispose();
+                }
             }
-            finally
+            catch (Exception ex)
             {
-                writer.Dispose();
+                // The served object's exception, or one from writing its reply, fails this call only:
+                // escaping here would end the whole connection.
+                if (!context.NoReplyExpected)
+                    context.ReplyError("org.freedesktop.DBus.Error.Failed", ex.Message);
             }
         }
     }

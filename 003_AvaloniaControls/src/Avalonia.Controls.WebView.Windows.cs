@@ -56,9 +56,9 @@ class NavigationCompletedMarshaller
     : global::System.Runtime.InteropServices.Marshalling.IIUnknownInterfaceType
 {
     /// <summary>
-    /// Returning null gives this interface no managed method table.
+    /// The table of INavigationCompletedHandlerDispatch, through which native code invokes the managed handler.
     /// </summary>
-    public static unsafe void** ManagedVirtualMethodTable => null;
+    public static unsafe void** ManagedVirtualMethodTable => (void**)global::System.Runtime.CompilerServices.Unsafe.AsPointer(in INavigationCompletedHandlerDispatch.Vtable);
 
     public static Guid Iid { get; } = global::System.Guid.Parse("0c9057c5-0a08-41c7-863b-71e3a9549137");
 }

@@ -180,6 +180,18 @@ namespace Avalonia.DataGridTests
         }
 
         [Fact]
+        public void Toggle_button_column_enables_a_loaded_row_only_when_its_cell_is_current()
+        {
+            var column = new DataGridToggleButtonColumn { Binding = new Binding("Flag") };
+            var grid = Grid(column, new Item());
+            grid.Columns.Add(new DataGridNumericColumn { Binding = new Binding("Price") });
+            grid.SetCurrentCell(1, 0);
+
+            grid.ItemsSource = new[] { new Item() };
+            Assert.False(Cell(grid, 0).IsEnabled);
+        }
+
+        [Fact]
         public void Toggle_button_column_refresh_rejects_other_elements()
         {
             var e = Assert.Throws<ArgumentException>(() => new DataGridToggleButtonColumn().RefreshCellContent(new TextBlock(), "Content"));

@@ -128,12 +128,16 @@ public class HandlerTests
         Assert.Equal(rule, AtSpiMatchRule.FromDbusStruct(rule.ToDbusStruct()));
         var item = new AtSpiAccessibleCacheItem(reference, reference, reference, 0, 1, new() { "org.a11y.atspi.Accessible" }, "n", 7, "d", new() { 1u, 0u });
         Assert.Equal(item, AtSpiAccessibleCacheItem.FromDbusStruct(item.ToDbusStruct()));
+        var relation = new AtSpiRelationEntry(1, new() { reference });
+        Assert.Equal(relation.Targets, AtSpiRelationEntry.FromDbusStruct(relation.ToDbusStruct()).Targets);
+        var keystrokes = new AtSpiKeystrokeListener(":1.1", new DBusObjectPath("/l"), 0, 1, new() { key }, 0, mode);
+        Assert.Equal(keystrokes.Keys, AtSpiKeystrokeListener.FromDbusStruct(keystrokes.ToDbusStruct()).Keys);
 
         Assert.Throws<ArgumentNullException>(() => AtSpiAction.FromDbusStruct(null!));
         Assert.Throws<InvalidCastException>(() => AtSpiAction.FromDbusStruct(new DBusStruct("a", "b", 3)));
         // Signatures of values are worked out from their CLR types, registered records included.
         Assert.Equal("(ua(so))", DBusSignature.Infer(new AtSpiRelationEntry(1, new() { reference })));
-        Assert.Equal("(souua(iisi)u(bbb))", new DBusVariant(new AtSpiKeystrokeListener(":1.1", new DBusObjectPath("/l"), 0, 1, new() { key }, 0, mode).ToDbusStruct()).Signature);
+        Assert.Equal("(souua(iisi)u(bbb))", new DBusVariant(keystrokes.ToDbusStruct()).Signature);
         Assert.Equal("a{sv}", DBusSignature.Infer(new Dictionary<string, DBusVariant>()));
     }
 }

@@ -4,6 +4,7 @@ using Brarovo.Front.Api.UINotificationPlugin.Configuration;
 using Brarovo.Front.Api.UINotificationPlugin.Services;
 using Brarovo.Front.Api.UINotificationPlugin.UI;
 using Brarovo.Front.Api.UINotificationPlugin.ViewModels;
+using Avalonia.Threading;
 using Avalonia.VisualTree;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -46,6 +47,28 @@ public class ServiceTests
         using var cancel = new CancellationTokenSource();
         result = Answer(viewer, _ => cancel.Cancel, MessageBoxButtonsMode.OK, token: cancel.Token);
         Assert.Equal(DialogResult.None, result.DialogResult);
+    }
+
+    [AvaloniaFact]
+    public void CustomButton_AnswersOnlyItsOwnDialog()
+    {
+        var viewer = new ViewerService(new ServiceCollection().AddTransient<MessageBoxViewModel>().BuildServiceProvider());
+        var first = Task.Run(() => viewer.ShowMessageBox(0, "Первый", "Текст", MessageBoxButtonsMode.YesNo, default));
+        var firstWindow = Ui.Dialog();
+        var own = new CustomButton { Id = Guid.NewGuid(), Content = "Свой" };
+        var second = Task.Run(() => viewer.ShowMessageBox(0, "Второй", "Текст", MessageBoxButtonsMode.Custom, default, [own]));
+        Ui.PumpUntil(() => Ui.Open.Count == 2);
+        Dispatcher.UIThread.RunJobs();
+
+        Ui.Click(Ui.Open[^1].GetVisualDescendants().OfType<Avalonia.Controls.Button>().Single(b => Equals(b.Content, "Свой")));
+        Ui.PumpUntil(() => second.IsCompleted);
+        Assert.Equal((DialogResult.Custom, own), (second.Result.DialogResult, second.Result.PressedButton));
+        Ui.Pump();
+        Assert.False(first.IsCompleted);
+
+        Ui.Click(firstWindow.ButtonLeft);
+        Ui.PumpUntil(() => first.IsCompleted);
+        Assert.Equal(DialogResult.Yes, first.Result.DialogResult);
     }
 
     sealed class Settings(params string[]? processNames) : IConfigurationService

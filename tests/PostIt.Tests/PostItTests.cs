@@ -1,5 +1,10 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
 using PostIt.Services;
 using PostIt.ViewModels;
 using PostIt.Views;
@@ -17,6 +22,23 @@ public class MainPageTests
         Assert.Equal(["Bienvenue", "Second", "Notes de voyage"], s.Vm.Posts.Select(p => p.Title));
         Assert.Equal("3 posts", s.Vm.StatusMessage);
         Assert.Equal(3, s.Find<ListBox>(_ => true).ItemCount);
+    }
+
+    [AvaloniaFact]
+    public void Showing_MainPage_does_not_wait_for_the_server()
+    {
+        // A server that takes the connection and never answers.
+        var silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        var nav = ((App)Application.Current!).CreateRoot(["--server", $"http://{silent.LocalEndpoint}"]);
+        var window = new Window { Content = nav };
+        var clock = Stopwatch.StartNew();
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), $"the UI thread waited {clock.Elapsed}");
+        Assert.False(((MainViewModel)nav.NavigationStack[0].DataContext!).IsLoaded);
+        window.Close();
+        silent.Stop();
     }
 
     [AvaloniaFact]

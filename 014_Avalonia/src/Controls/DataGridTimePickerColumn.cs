@@ -270,11 +270,16 @@ namespace Avalonia.Controls
             {
                 throw new ArgumentNullException(nameof(element));
             }
-            // Only the editing picker is refreshed here; display text blocks go to the base
-            // implementation, which leaves their format binding as it was created.
+            // The editing picker takes the column's settings; a display text block is created
+            // again in its cell, so that it shows the column's current time format.
             if (element is TimePicker timePicker)
             {
                 SyncEditProperties(timePicker);
+                return;
+            }
+            if (element is TextBlock && element.Parent is DataGridCell cell)
+            {
+                cell.Content = GenerateElement(cell, cell.OwningRow.DataContext);
                 return;
             }
 

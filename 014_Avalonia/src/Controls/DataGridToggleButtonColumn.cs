@@ -513,14 +513,20 @@ namespace Avalonia.Controls
         }
 
         /// <summary>
-        /// A row loaded into the current slot re-enables its button, since virtualised rows create
-        /// new cell content that would otherwise stay disabled.
+        /// A row loaded into the current slot re-enables its button when this column holds the
+        /// current cell, since virtualised rows create new cell content that would otherwise stay
+        /// disabled; the earlier current button is disabled.
         /// </summary>
         private void OwningGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             if (e.Row.Slot == OwningGrid.CurrentSlot &&
+                OwningGrid.CurrentColumn == this &&
                 e.Row.Cells[Index].Content is ToggleButton toggleButton)
             {
+                if (_currentToggleButton != null)
+                {
+                    _currentToggleButton.IsEnabled = false;
+                }
                 toggleButton.IsEnabled = true;
                 _currentToggleButton = toggleButton;
             }

@@ -75,8 +75,11 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                 var firstWindowHandle = WindowsNativeMethods.EnumerateProcessWindowHandles(process)
                     .FirstOrDefault(WindowsNativeMethods.IsWindowVisible);
 
-                // If no visible window exists, firstWindowHandle is zero and that zero is passed
-                // on.
+                // With no visible window there is no owner; a zero handle would make GetTopWindow
+                // answer the desktop's topmost window.
+                if (firstWindowHandle == IntPtr.Zero)
+                    return IntPtr.Zero;
+
                 var topWindow = WindowsNativeMethods.GetTopWindow(firstWindowHandle);
 
                 // The top child window is preferred; a zero result falls back to the visible

@@ -206,11 +206,13 @@ namespace Brarovo.Front.Api.UINotificationPlugin.ViewModels
 
         /// <summary>
         /// Any custom button pressed anywhere is sent through the shared messenger, so every
-        /// registered dialog receives it and raises Accept with Custom.
+        /// registered dialog receives it; only the dialog that shows the button raises Accept with
+        /// Custom.
         /// </summary>
         public void Receive(CustomButtonMessage message)
         {
-            Accept?.Invoke(DialogResult.Custom, message.CustomButtonViewModel.BaseCustomButton);
+            if (CustomButtons?.Contains(message.CustomButtonViewModel) == true)
+                Accept?.Invoke(DialogResult.Custom, message.CustomButtonViewModel.BaseCustomButton);
         }
 
         /// <summary>

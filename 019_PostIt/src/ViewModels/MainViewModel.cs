@@ -56,8 +56,8 @@ public class MainViewModel : ViewModelBase
     public string? StatusMessage { get => _statusMessage; set => Set(ref _statusMessage, value); }
 
     /// <summary>
-    /// Fetches all posts. MainPage blocks the UI thread on it, so it never resumes there: the result
-    /// or the failure is posted back to the UI thread.
+    /// Fetches all posts. It does not resume on the UI thread: the result or the failure is posted
+    /// back to it.
     /// </summary>
     public Task RefreshAsync() => LoadAsync(null, SelectedPost?.Id);
 

@@ -19,10 +19,10 @@ public partial class MainPage : ContentPage
         base.OnApplyTemplate(e);
 
         // Loads only when an unloaded MainViewModel is bound; a null or other DataContext skips
-        // the refresh.
+        // the refresh. It is not waited for: the posts show when they arrive.
         if (DataContext is MainViewModel vm && !vm.IsLoaded)
         {
-            vm.RefreshAsync().Wait();
+            _ = vm.RefreshAsync();
         }
     }
 }

@@ -49,14 +49,14 @@ internal sealed record AtSpiKeystrokeListener(string BusName, DBusObjectPath Pat
     /// <returns>The D-Bus structure.</returns>
     public DBusStruct ToDbusStruct()
     {
-        // The argument order must match Signature and FromDbusStruct. The mode goes in as its own
-        // nested (bbb) structure.
+        // The argument order must match Signature and FromDbusStruct. The keys go in as their
+        // a(iisi) structures and the mode as its own nested (bbb) structure.
         return new DBusStruct(
             BusName,
             Path,
             Type,
             Types,
-            Keys,
+            AtSpiKeyDefinition.ToDbusArray(Keys),
             Mask,
             Mode.ToDbusStruct()
         );

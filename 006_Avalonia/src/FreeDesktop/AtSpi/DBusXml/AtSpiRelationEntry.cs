@@ -26,7 +26,7 @@ internal sealed record AtSpiRelationEntry(uint RelationType,
 
 	public Avalonia.DBus.DBusStruct ToDbusStruct()
 	{
-		return new Avalonia.DBus.DBusStruct(new object[] { RelationType, Targets });
+		return new Avalonia.DBus.DBusStruct(new object[] { RelationType, AtSpiObjectReference.ToDbusArray(Targets) });
 	}
 
 	public static List<AtSpiRelationEntry> FromDbusArray(List<Avalonia.DBus.DBusStruct> value)

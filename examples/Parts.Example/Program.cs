@@ -4,7 +4,7 @@ using Avalonia.Controls.Platform;
 using Avalonia.Skia;
 using SkiaSharp;
 
-// 004: wrap a 192 x 96 red SKImage at 192 dpi, then export it as PNG.
+// Avalonia.Skia: wrap a 192 x 96 red SKImage at 192 dpi, then export it as PNG.
 using (var surface = SKSurface.Create(new SKImageInfo(192, 96)))
 {
     surface.Canvas.Clear(SKColors.Red);
@@ -19,7 +19,7 @@ using (var surface = SKSurface.Create(new SKImageInfo(192, 96)))
     ((IDisposable)image).Dispose();
 }
 
-// 005: the compositor pool as an application sees it before a platform backend registers with it.
+// Avalonia.Controls: the compositor pool as an application sees it before a platform backend registers with it.
 var window = new TopLevel(null);
 Console.WriteLine($"CompositorPool: IsSupported {CompositorPool.IsSupported}, SharesGpuResources {CompositorPool.SharesGpuResources}, " +
                   $"SupportsAdapters {CompositorPool.SupportsAdapters}, Count {CompositorPool.Count}");

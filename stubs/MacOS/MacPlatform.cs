@@ -1,4 +1,4 @@
-// Stand-in for the macOS platform services of 011: system appearance settings, the display-link
+// Stand-in for the macOS platform services of Avalonia.Native: system appearance settings, the display-link
 // render timer (a thread timer at 60 Hz), app-sleep inhibition, a window with its NSView and
 // NSWindow pointers, and a Metal drawing session.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the CsWin32-generated Win32 types the GDI declarations of 001 name (POINTL, the
+// Stand-in for the CsWin32-generated Win32 types the GDI declarations of Avalonia.Win32 name (POINTL, the
 // 32-character inline buffer); RECT comes from stubs/CsWin32/Foundation.cs.
 using System.Runtime.CompilerServices;
 

@@ -6,7 +6,7 @@ using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Organization;
 using Brarovo.Front.Api.Data.Security;
 
-var assemblyName = args.FirstOrDefault() == "017"
+var assemblyName = args.FirstOrDefault() == "MainTerminalSwitchPlugin"
     ? "Brarovo.Front.Api.MainTerminalSwitchPlugin"
     : "Brarovo.Front.Api.UINotificationPlugin";
 var standby = args.Contains("nostandby") ? Array.Empty<Terminal>() : new[] { new Terminal { Name = "Касса 2", Address = "localhost:8102" } };

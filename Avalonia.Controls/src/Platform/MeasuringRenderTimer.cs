@@ -91,7 +91,7 @@ internal sealed class MeasuringRenderTimer : IRenderTimer
 
             // Seconds times 10,000,000 plus nanoseconds divided by 100 gives 100ns ticks, e.g. 1 s
             // and 500 ns gives 10,000,005.
-            return Marshal.ReadInt64(buffer) * 10_000_000L + Marshal.ReadInt64(buffer, 8) / 100;
+            return Marshal.ReadInt64(buffer) * TimeSpan.TicksPerSecond + Marshal.ReadInt64(buffer, 8) / TimeSpan.NanosecondsPerTick;
         }
     }
 

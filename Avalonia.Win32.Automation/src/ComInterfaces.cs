@@ -15,7 +15,7 @@ internal interface IRawElementProviderSimpleCastable : IRawElementProviderSimple
     /// that pointer go stale.
     /// </summary>
     [FixedAddressValueType]
-    public static readonly ExtendedProviderVtable Vtable;
+    public static readonly RawElementProviderSimpleVtable Vtable;
 }
 
 [DynamicInterfaceCastableImplementation]
@@ -43,26 +43,26 @@ internal interface IGridProviderCastable : IGridProvider
 internal interface ISelectionProviderCastable : ISelectionProvider
 {
     [FixedAddressValueType]
-    public static readonly AutomationSupportVtable Vtable;
+    public static readonly SelectionProviderVtable Vtable;
 }
 
 [DynamicInterfaceCastableImplementation]
 internal interface ITableItemProviderCastable : ITableItemProvider
 {
     [FixedAddressValueType]
-    public static readonly DropTargetVtable Vtable;
+    public static readonly TableItemProviderVtable Vtable;
 }
 
 [DynamicInterfaceCastableImplementation]
 internal interface ITableProviderCastable : ITableProvider
 {
     [FixedAddressValueType]
-    public static readonly LegacyAccessibleVtable Vtable;
+    public static readonly TableProviderVtable Vtable;
 }
 
 [DynamicInterfaceCastableImplementation]
 internal interface ITextProviderCastable : ITextProvider
 {
     [FixedAddressValueType]
-    public static readonly GridItemVtable Vtable;
+    public static readonly TextProviderVtable Vtable;
 }

@@ -2,12 +2,12 @@
 // interfaces pin (ComInterfaces.cs). Nothing reads or fills them, so they are declared empty.
 namespace Avalonia.Win32.Automation.Interop
 {
-    internal struct ExtendedProviderVtable { }
+    internal struct RawElementProviderSimpleVtable { }
     internal struct RawElementFragmentRootVtable { }
     internal struct GridItemProviderVtable { }
     internal struct GridProviderVtable { }
-    internal struct AutomationSupportVtable { }
-    internal struct DropTargetVtable { }
-    internal struct LegacyAccessibleVtable { }
-    internal struct GridItemVtable { }
+    internal struct SelectionProviderVtable { }
+    internal struct TableItemProviderVtable { }
+    internal struct TableProviderVtable { }
+    internal struct TextProviderVtable { }
 }

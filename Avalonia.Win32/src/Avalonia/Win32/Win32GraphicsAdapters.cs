@@ -68,7 +68,7 @@ namespace Avalonia.Win32
                 {
                     using var output = MicroCom.Runtime.MicroComRuntime.CreateProxyFor<IDXGIOutput>(pOutput, true);
                     // A monitor seen under two adapters keeps the later adapter's LUID.
-                    s_monitorAdapters[(nint)output.Desc.Monitor.Value] = luid;
+                    s_monitorAdapters[output.Desc.Monitor.Value] = luid;
                 }
             }
         }

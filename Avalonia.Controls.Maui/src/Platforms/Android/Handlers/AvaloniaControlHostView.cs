@@ -21,8 +21,8 @@ public class AvaloniaControlHostView : AvaloniaView, global::Avalonia.Controls.M
     {
         // The native view stays transparent so that only the brush on the border shows as the
         // background.
-        this.SetBackgroundColor(global::Android.Graphics.Color.Transparent);
-        this.Content = _backgroundBorder;
+        SetBackgroundColor(global::Android.Graphics.Color.Transparent);
+        Content = _backgroundBorder;
     }
 
     /// <summary>

@@ -19,8 +19,8 @@ public class MauiAvaloniaView : AvaloniaView
     public MauiAvaloniaView(global::Android.Content.Context context, global::Avalonia.Controls.Maui.Controls.AvaloniaView mauiView) : base(context)
     {
         _mauiView = mauiView;
-        this.SetBackgroundColor(global::Android.Graphics.Color.Transparent);
-        this.Content = _backgroundBorder;
+        SetBackgroundColor(global::Android.Graphics.Color.Transparent);
+        Content = _backgroundBorder;
     }
 
     /// <summary>

@@ -75,13 +75,13 @@ internal static class OrgA11yAtspiEventObjectHandlerMetadata
     internal static IReadOnlyDictionary<string, DBusVariant> GetAllProperties(object target)
     {
         // Keys use ordinal comparison because D-Bus property names are case-sensitive.
-        var _properties = new Dictionary<string, DBusVariant>(StringComparer.Ordinal);
+        var properties = new Dictionary<string, DBusVariant>(StringComparer.Ordinal);
         if (target is not Avalonia.FreeDesktop.AtSpi.DBusXml.IOrgA11yAtspiEventObject typedTarget)
-            return _properties;
+            return properties;
         // Uses the same name and "u" signature as TryGetProperty, so the two lookups must stay in
         // step.
-        _properties["version"] = new DBusVariant(typedTarget.Version, "u");
-        return _properties;
+        properties["version"] = new DBusVariant(typedTarget.Version, "u");
+        return properties;
     }
 
     /// <summary>

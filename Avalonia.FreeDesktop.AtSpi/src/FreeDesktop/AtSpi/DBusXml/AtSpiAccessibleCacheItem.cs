@@ -74,9 +74,9 @@ internal sealed record AtSpiAccessibleCacheItem(
     {
         return new DBusStruct(new object[]
         {
-        this.Path.ToDbusStruct(),
+        Path.ToDbusStruct(),
         Application.ToDbusStruct(),
-        this.Parent.ToDbusStruct(),
+        Parent.ToDbusStruct(),
         IndexInParent,
         ChildCount,
         SupportedInterfaces,

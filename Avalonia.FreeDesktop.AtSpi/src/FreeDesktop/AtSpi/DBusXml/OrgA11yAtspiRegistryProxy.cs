@@ -40,12 +40,12 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
             var message = await _connection.CallMethodAsync(_destination, _path, "org.freedesktop.DBus.Properties", "Get",CancellationToken.None,_interface, "version") ;
             // Get wraps the value in a variant; the cast throws if the service sends anything
             // other than a uint.
-            return (uint)((DBusVariant)message.Body[0]!).Value!;
+            return (uint)((DBusVariant)message.Body[0]).Value;
         }
         public async Task<OrgA11yAtspiRegistryProperties> GetAllPropertiesAsync()
         {
             var message = await _connection.CallMethodAsync(_destination, _path, "org.freedesktop.DBus.Properties", "GetAll",CancellationToken.None,_interface);
-            return ReadProperties((Dictionary<string, DBusVariant>)message.Body[0]!);
+            return ReadProperties((Dictionary<string, DBusVariant>)message.Body[0]);
         }
         /// <summary>
         /// Only the "version" key is read; other keys are ignored. A property missing from the
@@ -59,7 +59,7 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
                 switch (pair.Key)
                 {
                     case "version":
-                        ret.Version = (uint)pair.Value.Value!;
+                        ret.Version = (uint)pair.Value.Value;
                         // The changed list gets the C# property name ("Version"), not the bus name
                         // ("version"), so handlers see names that match
                         // OrgA11yAtspiRegistryProperties.
@@ -80,14 +80,14 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
             {
                 // PropertiesChanged is sent for every interface on the object path, so signals for
                 // any other interface are dropped here before the body is read.
-                if (!string.Equals((string)message.Body[0]!,_interface,StringComparison.Ordinal))
+                if (!string.Equals((string)message.Body[0],_interface,StringComparison.Ordinal))
                     return Task.CompletedTask;
                 var changed = new List<string>();
-                var values = ReadProperties((Dictionary<string, DBusVariant>)message.Body[1]!,changed);
+                var values = ReadProperties((Dictionary<string, DBusVariant>)message.Body[1],changed);
 
                 // Invalidated properties arrive by name only, with no value, so their fields in
                 // values stay at the default.
-                var invalidatedProps = (List<string>)message.Body[2]!;
+                var invalidatedProps = (List<string>)message.Body[2];
                 handler(values,invalidatedProps.ToArray(),changed.ToArray());
                 return Task.CompletedTask;
             }, emitOnCapturedContext ? SynchronizationContext.Current : null);
@@ -110,7 +110,7 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
             var message = await _connection.CallMethodAsync(_destination, _path, _interface, "GetRegisteredEvents", CancellationToken.None);
             // Each struct becomes an AtSpiEventListener in reply order; an empty reply gives an
             // empty list.
-            return new List<AtSpiEventListener>(((List<DBusStruct>)message.Body[0]!)!.Select(item =>
+            return new List<AtSpiEventListener>(((List<DBusStruct>)message.Body[0]).Select(item =>
             {
                 return AtSpiEventListener.FromDbusStruct(item);
             }));
@@ -121,11 +121,11 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
         {
             return _connection.SubscribeAsync(sender, _path, _interface, "EventListenerRegistered", message =>
             {
-                var bus_name = (string)message.Body[0]!;
-                var path = (string)message.Body[1]!;
+                var busName = (string)message.Body[0];
+                var path = (string)message.Body[1];
 
-                var events = (List<string>)message.Body[2]!;
-                handler(bus_name,path,events);
+                var events = (List<string>)message.Body[2];
+                handler(busName,path,events);
                 return Task.CompletedTask;
             }, emitOnCapturedContext ? SynchronizationContext.Current : null);
         }
@@ -135,10 +135,10 @@ namespace Avalonia.FreeDesktop.AtSpi.DBusXml
         {
             return _connection.SubscribeAsync(sender, _path, _interface, "EventListenerDeregistered", message =>
             {
-                var bus_name = (string)message.Body[0]!;
-                var path = (string)message.Body[1]!;
+                var busName = (string)message.Body[0];
+                var path = (string)message.Body[1];
     
-                handler(bus_name,path);
+                handler(busName,path);
                 return Task.CompletedTask;
             }, emitOnCapturedContext ? SynchronizationContext.Current : null);
         }

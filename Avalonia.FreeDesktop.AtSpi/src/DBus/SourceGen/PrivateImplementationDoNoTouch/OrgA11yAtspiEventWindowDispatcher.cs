@@ -15,7 +15,7 @@ internal sealed class OrgA11yAtspiEventWindowDispatcher : IDBusInterfaceCallDisp
 
     internal static OrgA11yAtspiEventWindowDispatcher Instance { get; } = new OrgA11yAtspiEventWindowDispatcher();
 
-    public async Task<DBusMessage> Handle(IDBusConnection connection, object target, DBusMessage message)
+    public async Task<DBusMessage?> Handle(IDBusConnection connection, object target, DBusMessage message)
     {
         // Null arguments throw instead of producing an error reply.
         ArgumentNullException.ThrowIfNull(message);
@@ -23,7 +23,6 @@ internal sealed class OrgA11yAtspiEventWindowDispatcher : IDBusInterfaceCallDisp
         // A wrong target gets an UnknownInterface error message, not an exception.
         if (target is not Avalonia.FreeDesktop.AtSpi.DBusXml.IOrgA11yAtspiEventWindow)
             return message.CreateError("org.freedesktop.DBus.Error.UnknownInterface", "Target does not implement interface org.a11y.atspi.Event.Window.");
-        var memberName = message.Member;
         return message.CreateError("org.freedesktop.DBus.Error.UnknownMethod", "Unknown method");
     }
 }

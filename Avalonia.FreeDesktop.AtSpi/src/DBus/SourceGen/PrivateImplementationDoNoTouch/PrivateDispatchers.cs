@@ -223,7 +223,7 @@ private static DBusVariant? TryGetProperty(object target, string propertyName)
     /// matches the read-only access declared for all three properties in the introspection XML. A
     /// null name still throws before the target is checked.
     /// </summary>
-    internal static bool TrySetProperty(object target, string propertyName, object propertyValue)
+    internal static bool TrySetProperty(object target, string propertyName, object? propertyValue)
     {
         ArgumentNullException.ThrowIfNull(propertyName);
         if (target is Avalonia.FreeDesktop.AtSpi.DBusXml.IOrgA11yAtspiText typed)
@@ -272,7 +272,7 @@ internal sealed class OrgA11yAtspiEditableTextDispatcher : IDBusInterfaceCallDis
     /// call on the target, and wraps its result in a reply. CopyText, which returns no result, gets
     /// an empty reply instead.
     /// </summary>
-    public async Task<DBusMessage> Handle(IDBusConnection connection, object target, DBusMessage message)
+    public async Task<DBusMessage?> Handle(IDBusConnection connection, object target, DBusMessage message)
     {
         // Both checks run before the target test. A null message or connection therefore throws
         // instead of producing an error reply.

@@ -135,7 +135,7 @@ internal sealed class WpePlatformViewBackend : IWpeViewBackend
 
             // XRGB8888 DMA-BUF buffers leave the padding byte undefined, so force it opaque.
             var pad = WpePlatformInterop.g_type_check_instance_is_a(buffer, WpePlatformInterop.wpe_buffer_dma_buf_get_type()) &&
-                WpePlatformInterop.wpe_buffer_dma_buf_get_format(buffer) == 875713112u;
+                WpePlatformInterop.wpe_buffer_dma_buf_get_format(buffer) == DrmFourcc.Xrgb8888;
 
             // The lease and the bitmap lock are disposed in reverse order, so the bitmap is
             // unlocked before the frame goes back to the chain.
@@ -281,11 +281,11 @@ internal sealed class WpePlatformViewBackend : IWpeViewBackend
     {
         uint modifiers = 0;
         if (properties.IsLeftButtonPressed)
-            modifiers |= 256u;
+            modifiers |= WpePlatformModifier.PointerButton1;
         if (properties.IsMiddleButtonPressed)
-            modifiers |= 512u;
+            modifiers |= WpePlatformModifier.PointerButton2;
         if (properties.IsRightButtonPressed)
-            modifiers |= 1024u;
+            modifiers |= WpePlatformModifier.PointerButton3;
         return modifiers;
     }
 

@@ -16,12 +16,6 @@ namespace Avalonia.Controls.Linux;
 internal sealed unsafe class WpeLegacyViewBackend : IWpeViewBackend, IDisposable
 {
     /// <summary>
-    /// The activity states are bit flags, so they are combined with OR.
-    /// </summary>
-    private const uint WPE_VIEW_ACTIVITY_STATE_VISIBLE = 1u;
-    private const uint WPE_VIEW_ACTIVITY_STATE_FOCUSED = 2u;
-    private const uint WPE_VIEW_ACTIVITY_STATE_WINDOW_ACTIVE = 4u;
-    /// <summary>
     /// Scales wheel deltas into axis units: a delta.Y of -1.5 becomes -60.
     /// </summary>
     private const double GTK_AXIS_STEP_SIZE = 40d;
@@ -102,9 +96,9 @@ internal sealed unsafe class WpeLegacyViewBackend : IWpeViewBackend, IDisposable
     {
         // Mark the view as visible, focused and in an active window so that
         // WebKit does not treat it as backgrounded and throttle rendering.
-        WpeInterop.wpe_view_backend_add_activity_state(_viewBackend, WPE_VIEW_ACTIVITY_STATE_WINDOW_ACTIVE |
-                                                                     WPE_VIEW_ACTIVITY_STATE_VISIBLE |
-                                                                     WPE_VIEW_ACTIVITY_STATE_FOCUSED);
+        WpeInterop.wpe_view_backend_add_activity_state(_viewBackend, WpeViewActivityState.InWindow |
+                                                                     WpeViewActivityState.Visible |
+                                                                     WpeViewActivityState.Focused);
         WpeInterop.wpe_view_backend_dispatch_set_device_scale_factor(_viewBackend, scale);
     }
 
@@ -192,9 +186,9 @@ internal sealed unsafe class WpeLegacyViewBackend : IWpeViewBackend, IDisposable
     {
         // Legacy backend has no visibility on the view backend; reflect visibility in activity state
         if (visible)
-            WpeInterop.wpe_view_backend_add_activity_state(_viewBackend, WPE_VIEW_ACTIVITY_STATE_VISIBLE | WPE_VIEW_ACTIVITY_STATE_WINDOW_ACTIVE);
+            WpeInterop.wpe_view_backend_add_activity_state(_viewBackend, WpeViewActivityState.Visible | WpeViewActivityState.InWindow);
         else
-            WpeInterop.wpe_view_backend_remove_activity_state(_viewBackend, WPE_VIEW_ACTIVITY_STATE_VISIBLE);
+            WpeInterop.wpe_view_backend_remove_activity_state(_viewBackend, WpeViewActivityState.Visible);
     }
 
     public uint UnicodeToKeysym(uint codepoint) => WpeInterop.wpe_unicode_to_key_code(codepoint);

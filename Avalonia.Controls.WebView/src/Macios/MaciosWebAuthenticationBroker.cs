@@ -53,7 +53,7 @@ internal static class MaciosWebAuthenticationBroker
     {
         using var url = NSString.Create(requestUri.AbsoluteUri);
         using var nsUrl = new NSUrl(url);
-        using var scheme2 = NSString.Create(scheme);
+        using var nsScheme = NSString.Create(scheme);
 
         // Newer systems take a callback object built from the scheme; older ones take the scheme
         // string directly.
@@ -61,11 +61,11 @@ internal static class MaciosWebAuthenticationBroker
         {
             return ASWebAuthenticationSession.InitWithURL(
                 nsUrl,
-                ASWebAuthenticationSessionCallback.FromCustomScheme(scheme2),
+                ASWebAuthenticationSessionCallback.FromCustomScheme(nsScheme),
                 completion);
         }
 
-        return ASWebAuthenticationSession.InitWithURL(nsUrl, scheme2, completion);
+        return ASWebAuthenticationSession.InitWithURL(nsUrl, nsScheme, completion);
     }
 
     private static nint GetWindowHandle(TopLevel topLevel)
@@ -91,7 +91,7 @@ internal static class MaciosWebAuthenticationBroker
     internal static nint GetPlatformViewHandle(TopLevel topLevel)
     {
         // Reflection walks PlatformImpl.View.Handle.Handle; any missing step yields zero.
-        var implType = ((object?)topLevel.PlatformImpl)?.GetType();
+        var implType = topLevel.PlatformImpl?.GetType();
 
         var implView = implType?.GetProperty("View")?.GetValue(topLevel.PlatformImpl);
         var handleProp = implView?.GetType().GetProperty("Handle")?.GetValue(implView);

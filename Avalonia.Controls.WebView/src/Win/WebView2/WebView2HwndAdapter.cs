@@ -51,15 +51,15 @@ namespace Avalonia.Controls.Win.WebView2
             {
                 var thisHandle = createChild(parent);
                 WindowsUtility.MakeHwndTransparent(parent.Handle);
-                var complitionTask = CreateAdapterAsync(thisHandle, env, environmentArgs);
-                return new WebViewAdapter.AdapterWrapper(thisHandle, complitionTask);
+                var completionTask = CreateAdapterAsync(thisHandle, env, environmentArgs);
+                return new WebViewAdapter.AdapterWrapper(thisHandle, completionTask);
             });
         }
 
         internal static async Task<IWebViewAdapter> CreateAdapterAsync(IPlatformHandle thisHandle, ICoreWebView2Environment env,
             WindowsWebView2EnvironmentRequestedEventArgs environmentArgs)
         {
-            var hadler = new WebView2ControllerHandler();
+            var handler = new WebView2ControllerHandler();
             // Controller options are used only when private mode or a profile name is requested
             // and the environment implements ICoreWebView2Environment10. Otherwise the plain call
             // is made and those settings have no effect.
@@ -75,27 +75,27 @@ namespace Avalonia.Controls.Win.WebView2
                 // when private mode is on.
                 if (environmentArgs.ProfileName is not null)
                     windowsEnvironmentOptions.SetProfileName(environmentArgs.ProfileName);
-                env10.CreateCoreWebView2ControllerWithOptions(thisHandle.Handle, windowsEnvironmentOptions, hadler);
+                env10.CreateCoreWebView2ControllerWithOptions(thisHandle.Handle, windowsEnvironmentOptions, handler);
             }
             else
-                env.CreateCoreWebView2Controller(thisHandle.Handle, hadler);
+                env.CreateCoreWebView2Controller(thisHandle.Handle, handler);
 
             // Completes when WebView2 invokes the handler with the created controller.
-            var webView2 = await hadler.Result.Task;
-            var webView = new WebView2HwndAdapter(thisHandle, webView2);
+            var controller = await handler.Result.Task;
+            var adapter = new WebView2HwndAdapter(thisHandle, controller);
             try
             {
-                await webView.InitializeAsync(environmentArgs);
+                await adapter.InitializeAsync(environmentArgs);
             }
             catch
             {
                 // A failed initialization tears the adapter down before rethrowing, so callers
                 // never receive a half-initialized adapter.
-                webView.DisposeAfterFailure();
+                adapter.DisposeAfterFailure();
                 throw;
             }
 
-            return webView;
+            return adapter;
         }
 
 

@@ -23,18 +23,18 @@ namespace Avalonia.Controls.Win.WebView2
         /// A weak reference keeps the handlers registered with WebView2 from holding the adapter
         /// alive. Once the adapter is collected, every callback here does nothing.
         /// </summary>
-        private readonly WeakReference<WebView2BaseAdapter> adb;
+        private readonly WeakReference<WebView2BaseAdapter> _weakAdapter;
 
         public WebViewCallbacks(WeakReference<WebView2BaseAdapter> weakAdapter)
         {
-            adb = weakAdapter;
+            _weakAdapter = weakAdapter;
         }
 
         // Navigation events
 
         public void Invoke(ICoreWebView2 sender, ICoreWebView2NavigationStartingEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetNavigationStarted();
                 // A navigation whose URI is not absolute is neither reported nor cancellable, so
@@ -55,7 +55,7 @@ namespace Avalonia.Controls.Win.WebView2
         
         public void Invoke(ICoreWebView2 sender, ICoreWebView2ProcessFailedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetProcessTerminated();
                 if (eventHandler is not null)
@@ -81,7 +81,7 @@ namespace Avalonia.Controls.Win.WebView2
 
         public void Invoke(ICoreWebView2 sender, ICoreWebView2NavigationCompletedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetNavigationCompleted();
                 if(eventHandler is not null)
@@ -101,7 +101,7 @@ namespace Avalonia.Controls.Win.WebView2
 
         public void Invoke(ICoreWebView2 sender, ICoreWebView2WebMessageReceivedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetWebMessageReceived();
                 if (eventHandler is not null)
@@ -123,7 +123,7 @@ namespace Avalonia.Controls.Win.WebView2
 
         public void Invoke(ICoreWebView2 sender, ICoreWebView2NewWindowRequestedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetNewWindowRequested();
                 if (eventHandler is { } && Uri.TryCreate(e.GetUri(), UriKind.Absolute, out var uri))
@@ -144,7 +144,7 @@ namespace Avalonia.Controls.Win.WebView2
 
         public void Invoke(ICoreWebView2 sender, ICoreWebView2WebResourceRequestedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetWebResourceRequested();
                 if (eventHandler is not null)
@@ -179,7 +179,7 @@ namespace Avalonia.Controls.Win.WebView2
 
         public void Invoke(ICoreWebView2Controller sender, ICoreWebView2MoveFocusRequestedEventArgs e)
         {
-            if (adb.TryGetTarget(out var adapter))
+            if (_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetLostFocus();
                 if(eventHandler is not null)
@@ -204,7 +204,7 @@ namespace Avalonia.Controls.Win.WebView2
         /// </summary>
         void ICoreWebView2FocusChangedEventHandler.Invoke(ICoreWebView2Controller sender, IntPtr args)
         {
-            if(adb.TryGetTarget(out var adapter))
+            if(_weakAdapter.TryGetTarget(out var adapter))
             {
                 var eventHandler = adapter.GetGotFocus();
                 if (eventHandler is { })
@@ -221,7 +221,7 @@ namespace Avalonia.Controls.Win.WebView2
         [SupportedOSPlatform("windows10.0.17763.0")]
         void ICoreWebView2CursorChangedEventHandler.Invoke(ICoreWebView2CompositionController sender, IntPtr args)
         {    
-            if(adb.TryGetTarget(out var adapter))
+            if(_weakAdapter.TryGetTarget(out var adapter))
             {
                 if(adapter is WebView2CompAdapter comp)
                 {

@@ -135,7 +135,7 @@ namespace Avalonia.Controls.Win.WebView2
                     eventHandler(adapter, args);
                     // Handled is passed back only after the handler returns. When set, WebView2
                     // does not open its own popup window.
-                    if (args.Handled) e.SetHandled(1);
+                    if (args.Handled) e.SetHandled((int)Win32Bool.True);
                 }
             }
         }

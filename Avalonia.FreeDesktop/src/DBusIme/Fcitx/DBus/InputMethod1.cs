@@ -15,10 +15,10 @@ namespace Avalonia.FreeDesktop.DBusIme.Fcitx.DBus
         /// The reply is read as an object path followed by a byte array, so the returned tuple
         /// mirrors that oay layout.
         /// </summary>
-        public Task<(ObjectPath Path, byte[] Ic)> CreateInputContextAsync((string Name, string Value)[] a0)
-            => Connection.CallMethodAsync(CreateCreateInputContextMessage(a0), (Message m, object? s) => MessageBodyReaders.Read_oay(m), this);
+        public Task<(ObjectPath Path, byte[] Ic)> CreateInputContextAsync((string Name, string Value)[] args)
+            => Connection.CallMethodAsync(CreateCreateInputContextMessage(args), (Message m, object? s) => MessageBodyReaders.Read_oay(m), this);
 
-        MessageBuffer CreateCreateInputContextMessage((string Name, string Value)[] a0)
+        MessageBuffer CreateCreateInputContextMessage((string Name, string Value)[] args)
         {
             var writer = Connection.GetMessageWriter();
             // The declared signature a(ss) has to agree with Write_arssz, which writes the body as
@@ -29,7 +29,7 @@ namespace Avalonia.FreeDesktop.DBusIme.Fcitx.DBus
                 @interface: DBusInterfaceName,
                 signature: "a(ss)",
                 member: "CreateInputContext");
-            MessageBodyWriters.Write_arssz(ref writer, a0);
+            MessageBodyWriters.Write_arssz(ref writer, args);
             return writer.CreateMessage();
         }
     }

@@ -1,5 +1,4 @@
 using Tmds.DBus.Protocol;
-using Avalonia.FreeDesktop.DBusIme.Fcitx.DBus;
 
 namespace Avalonia.FreeDesktop.DBusIme.Fcitx.DBus
 {
@@ -19,5 +18,6 @@ namespace Avalonia.FreeDesktop.DBusIme.Fcitx.DBus
             => new InputContext1(service.Connection, service.Name, path);
         
         public static InputMethod1 CreateInputMethod1(this DBusService service, ObjectPath path)
-            => new InputMethod1(service.Connection, service.Name, path);}
+            => new InputMethod1(service.Connection, service.Name, path);
+    }
 }

@@ -79,57 +79,49 @@ internal static class MessageBodyReaders
     public static int Read_i(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadInt32();
-        return value;
+        return reader.ReadInt32();
     }
 
     public static int[] Read_ai(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadArrayOfInt32();
-        return value;
+        return reader.ReadArrayOfInt32();
     }
 
     public static string Read_s(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadString();
-        return value;
+        return reader.ReadString();
     }
 
     public static uint Read_u(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadUInt32();
-        return value;
+        return reader.ReadUInt32();
     }
 
     public static bool Read_b(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadBool();
-        return value;
+        return reader.ReadBool();
     }
 
     public static string[] Read_as(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadArrayOfString();
-        return value;
+        return reader.ReadArrayOfString();
     }
 
     public static byte[] Read_ay(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadArrayOfByte();
-        return value;
+        return reader.ReadArrayOfByte();
     }
 
     public static Dictionary<string, VariantValue> Read_aesv(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadDictionaryOfStringToVariantValue();
-        return value;
+        return reader.ReadDictionaryOfStringToVariantValue();
     }
 
     public static (string, string, string) Read_sss(Message message)
@@ -149,15 +141,13 @@ internal static class MessageBodyReaders
         // The body is a variant holding "as"; the signature read must match, and only then is the
         // array read after it.
         reader.ReadSignature("as"u8);
-        var value = reader.ReadArrayOfString();
-        return value;
+        return reader.ReadArrayOfString();
     }
 
     public static ObjectPath Read_o(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadObjectPath();
-        return value;
+        return reader.ReadObjectPath();
     }
 
     public static uint Read_v_u(Message message)
@@ -165,8 +155,7 @@ internal static class MessageBodyReaders
         var reader = message.GetBodyReader();
         // Variant wrapping a uint32: the signature "u" comes first, then the value.
         reader.ReadSignature("u"u8);
-        var value = reader.ReadUInt32();
-        return value;
+        return reader.ReadUInt32();
     }
 
     /// <summary>
@@ -191,8 +180,7 @@ internal static class MessageBodyReaders
     public static VariantValue Read_v(Message message)
     {
         var reader = message.GetBodyReader();
-        var value = reader.ReadVariantValue();
-        return value;
+        return reader.ReadVariantValue();
     }
 
     public static (string, string, VariantValue) Read_ssv(Message message)
@@ -211,8 +199,7 @@ internal static class MessageBodyReaders
         var reader = message.GetBodyReader();
         // Variant wrapping a boolean: the signature "b" comes first, then the value.
         reader.ReadSignature("b"u8);
-        var value = reader.ReadBool();
-        return value;
+        return reader.ReadBool();
     }
 
     public static int Read_v_i(Message message)
@@ -220,8 +207,7 @@ internal static class MessageBodyReaders
         var reader = message.GetBodyReader();
         // Variant wrapping an int32: the signature "i" comes first, then the value.
         reader.ReadSignature("i"u8);
-        var value = reader.ReadInt32();
-        return value;
+        return reader.ReadInt32();
     }
 
     public static (int, int) Read_ii(Message message)

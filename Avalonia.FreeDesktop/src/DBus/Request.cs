@@ -18,8 +18,7 @@ internal sealed class Request : DBusObject
             
     public Task CloseAsync()
     {
-        var msg = CreateCloseMessage();
-        return Connection.CallMethodAsync(msg);
+        return Connection.CallMethodAsync(CreateCloseMessage());
     }
             
     /// <summary>

@@ -193,8 +193,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
             {
                 var property = reader.ReadString();
                 // Unknown names add no bit; repeated names leave the mask unchanged.
-                var invalidated = GetPropertiesSetForInvalidated(properties.__invalidated, property);
-                properties.__invalidated = invalidated;
+                properties.__invalidated = GetPropertiesSetForInvalidated(properties.__invalidated, property);
             }
         }
         return properties;

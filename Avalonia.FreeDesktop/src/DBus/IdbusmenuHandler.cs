@@ -101,7 +101,7 @@ namespace Avalonia.FreeDesktop.DBus
                 var (id, eventId, data, timestamp) = MessageBodyReaders.Read_isvu(context.Request);
                 await handler.EventAsync(id, eventId, data, timestamp).ConfigureAwait(false);
                 // Event returns nothing, so the reply carries an empty body with no signature.
-                context.Reply(context.CreateReplyWriter((string)null).CreateMessage());
+                context.Reply(context.CreateReplyWriter(null).CreateMessage());
             }
             async static private ValueTask HandleEventGroupAsync(IdbusmenuHandler handler, Tmds.DBus.Protocol.MethodContext context)
             {

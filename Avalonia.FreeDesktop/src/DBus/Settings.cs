@@ -25,12 +25,12 @@ internal sealed class Settings : DBusObject
             var writer = Connection.GetMessageWriter();
             writer.WriteMethodCallHeader(
                 destination: Destination,
-                path: (string)Path,
+                path: Path,
                 @interface: DBusInterfaceName,
                 member: "ReadAll",
                 signature: "as");
             // An empty array is still written as a valid "as" argument.
-            writer.WriteArray((string[])namespaces);
+            writer.WriteArray(namespaces);
             return writer.CreateMessage();
         }
     }
@@ -43,7 +43,7 @@ internal sealed class Settings : DBusObject
             var writer = Connection.GetMessageWriter();
             writer.WriteMethodCallHeader(
                 destination: Destination,
-                path: (string)Path,
+                path: Path,
                 @interface: DBusInterfaceName,
                 member: "Read",
                 signature: "ss");
@@ -62,7 +62,7 @@ internal sealed class Settings : DBusObject
             var writer = Connection.GetMessageWriter();
             writer.WriteMethodCallHeader(
                 destination: Destination,
-                path: (string)Path,
+                path: Path,
                 @interface: DBusInterfaceName,
                 member: "ReadOne",
                 signature: "ss");
@@ -93,7 +93,7 @@ internal sealed class Settings : DBusObject
     public ValueTask<IDisposable> WatchSettingChangedAsync(Action<Notification<(string, string, VariantValue)>> handler, ObserverFlags flags, bool emitOnCapturedContext = true, object? state = null)
     => Connection.WatchSignalAsync(
         Destination,
-        (string)Path,
+        Path,
         DBusInterfaceName,
         "SettingChanged",
         static (Message m, object? s) => MessageBodyReaders.Read_ssv(m),
@@ -104,7 +104,7 @@ internal sealed class Settings : DBusObject
     public ValueTask<IDisposable> WatchSettingChangedAsync(Func<Notification<(string, string, VariantValue)>, ValueTask> handler, ObserverFlags flags, bool emitOnCapturedContext = true, object? state = null)
     => Connection.WatchSignalAsync(
         Destination,
-        (string)Path,
+        Path,
         DBusInterfaceName,
         "SettingChanged",
         static (Message m, object? s) => MessageBodyReaders.Read_ssv(m),
@@ -131,7 +131,7 @@ internal sealed class Settings : DBusObject
         var writer = Connection.GetMessageWriter();
         writer.WriteMethodCallHeader(
             destination: Destination,
-            path: (string)Path!,
+            path: Path,
             @interface: "org.freedesktop.DBus.Properties",
             member: "Get",
             signature: "ss");
@@ -176,7 +176,7 @@ internal sealed class Settings : DBusObject
     public ValueTask<IDisposable> WatchPropertiesChangedAsync(Action<Notification<IChangedSettingsProperties>> handler, ObserverFlags flags, bool emitOnCapturedContext = true, object? state = null)
         => Connection.WatchPropertiesChangedAsync(
             Destination,
-            (string)Path!,
+            Path,
             DBusInterfaceName,
             static (Message m, object? s) => ReadChangedPropertiesNotification(m),
             handler,
@@ -187,7 +187,7 @@ internal sealed class Settings : DBusObject
     public ValueTask<IDisposable> WatchPropertiesChangedAsync(Func<Notification<IChangedSettingsProperties>, ValueTask> handler, ObserverFlags flags, bool emitOnCapturedContext = true, object? state = null)
         => Connection.WatchPropertiesChangedAsync(
             Destination,
-            (string)Path!,
+            Path,
             DBusInterfaceName,
             static (Message m, object? s) => ReadChangedPropertiesNotificationAsync(m),
             handler,
@@ -203,7 +203,7 @@ internal sealed class Settings : DBusObject
         var writer = Connection.GetMessageWriter();
         writer.WriteMethodCallHeader(
             destination: Destination,
-            path: (string)Path!,
+            path: Path,
             @interface: "org.freedesktop.DBus.Properties",
             member: "GetAll",
             signature: "s"

@@ -189,7 +189,7 @@ internal sealed class Settings : DBusObject
             Destination,
             Path,
             DBusInterfaceName,
-            static (Message m, object? s) => ReadChangedPropertiesNotificationAsync(m),
+            static (Message m, object? s) => ReadChangedPropertiesNotification(m),
             handler,
             flags,
             emitOnCapturedContext,
@@ -229,12 +229,6 @@ internal sealed class Settings : DBusObject
         // sits on the changed a{sv}.
         _ = reader.ReadString();
         // The invalidated names that follow the changed map are read here as well.
-        return SettingsProperties.ReadFrom(ref reader, withInvalidated: true);
-    }
-    internal static IChangedSettingsProperties ReadChangedPropertiesNotificationAsync(Message message)
-    {
-        var reader = message.GetBodyReader();
-        _ = reader.ReadString();
         return SettingsProperties.ReadFrom(ref reader, withInvalidated: true);
     }
 }

@@ -270,7 +270,7 @@ namespace Avalonia.FreeDesktop.DBus
             {
                 // GetAll replies with a dictionary of property name to variant.
                 var writer = MethodContext.CreateReplyWriter("a{sv}");
-                var dictionaryEntries_v1 = writer.WriteDictionaryStart();
+                var dictionaryStart = writer.WriteDictionaryStart();
                 // Every entry opens with WriteDictionaryEntryStart, which pads to the 8-byte
                 // alignment D-Bus requires for dict entries. Omitting it would misplace the key
                 // and everything after it.
@@ -324,7 +324,7 @@ namespace Avalonia.FreeDesktop.DBus
                 MessageWriterExtensions.Write_v_rsariiayzssz(ref writer, properties.ToolTip);
                 // The value from WriteDictionaryStart is needed here to go back and fill in the
                 // array's byte length. Passing any other value corrupts the reply.
-                writer.WriteDictionaryEnd(dictionaryEntries_v1);
+                writer.WriteDictionaryEnd(dictionaryStart);
                 MethodContext.Reply(writer.CreateMessage());
                 return default;
             }
@@ -337,7 +337,7 @@ namespace Avalonia.FreeDesktop.DBus
             public ValueTask Handle(string attentionIconName = null, (int, int, byte[])[] attentionIconPixmap = null, string attentionMovieName = null, string category = null, string iconName = null, (int, int, byte[])[] iconPixmap = null, string iconThemePath = null, string id = null, bool? itemIsMenu = null, ObjectPath? menu = null, string overlayIconName = null, (int, int, byte[])[] overlayIconPixmap = null, string status = null, string title = null, (string, (int, int, byte[])[], string, string)? toolTip = null, int? windowId = null)
             {
                 var writer = MethodContext.CreateReplyWriter("a{sv}");
-                var dictionaryEntries_v2 = writer.WriteDictionaryStart();
+                var dictionaryStart = writer.WriteDictionaryStart();
                 if (category != null)
                 {
                     writer.WriteDictionaryEntryStart();
@@ -434,7 +434,7 @@ namespace Avalonia.FreeDesktop.DBus
                     writer.WriteString("ToolTip");
                     MessageWriterExtensions.Write_v_rsariiayzssz(ref writer, toolTip.Value);
                 }
-                writer.WriteDictionaryEnd(dictionaryEntries_v2);
+                writer.WriteDictionaryEnd(dictionaryStart);
                 MethodContext.Reply(writer.CreateMessage());
                 return default;
             }

@@ -8,8 +8,8 @@ namespace Avalonia.FreeDesktop.DBus;
 /// </summary>
 internal sealed class FileChooserProperties : IChangedFileChooserProperties, INullableFileChooserProperties, IFileChooserProperties
 {
-    private uint __set;
-    private uint __invalidated;
+    private uint _set;
+    private uint _invalidated;
 
     private static uint Flag(FileChooserProperty property) =>
         property == 0 ? 0u : (1u << (int)(property - 1));
@@ -35,7 +35,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
 
     private void EnsureSet(FileChooserProperty property)
     {
-        if (!HasFlag(__set, property))
+        if (!HasFlag(_set, property))
         {
             throw new global::System.InvalidOperationException("Property is not set.");
         }
@@ -54,7 +54,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
         set
         {
             _version = value;
-            __set |= Flag(FileChooserProperty.Version);
+            _set |= Flag(FileChooserProperty.Version);
         }
     }
 
@@ -73,28 +73,28 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
 
     private bool HasFlag(uint flags, FileChooserProperty property) => property != 0 && (flags & Flag(property)) != 0;
 
-    public bool IsSet(FileChooserProperty property) => HasFlag(__set, property);
+    public bool IsSet(FileChooserProperty property) => HasFlag(_set, property);
 
-    public bool IsInvalidated(FileChooserProperty property) => HasFlag(__invalidated, property);
+    public bool IsInvalidated(FileChooserProperty property) => HasFlag(_invalidated, property);
 
     public void SetInvalidated(FileChooserProperty property)
     {
         if (property != 0)
         {
-            __invalidated |= Flag(property);
+            _invalidated |= Flag(property);
         }
     }
 
     public bool AreAllPropertiesSet()
     {
-        return __set == PropertiesAllSet;
+        return _set == PropertiesAllSet;
     }
 
     public void EnsureAllPropertiesSet()
     {
         if (!AreAllPropertiesSet())
         {
-            throw new global::Tmds.DBus.Protocol.DBusUnexpectedValueException($"Not all properties have been set (0x{__set:x}).");
+            throw new global::Tmds.DBus.Protocol.DBusUnexpectedValueException($"Not all properties have been set (0x{_set:x}).");
         }
     }
 
@@ -128,7 +128,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
                 switch (reader.ReadString())
                 {
                     case "version":
-                        props.__invalidated |= Flag(FileChooserProperty.Version);
+                        props._invalidated |= Flag(FileChooserProperty.Version);
                         break;
                 }
             }

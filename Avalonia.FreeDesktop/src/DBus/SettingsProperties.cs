@@ -7,8 +7,8 @@ namespace Avalonia.FreeDesktop.DBus;
 /// </summary>
 internal sealed class SettingsProperties : IChangedSettingsProperties, INullableSettingsProperties, ISettingsProperties
 {
-    private uint __set;
-    private uint __invalidated;
+    private uint _set;
+    private uint _invalidated;
 
     /// <summary>
     /// Property n sets bit n-1 (2 gives 0x2); value 0 has no bit, so HasFlag and SetInvalidated
@@ -34,7 +34,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
 
     private void EnsureSet(SettingsProperty property)
     {
-        if (!HasFlag(__set, property))
+        if (!HasFlag(_set, property))
         {
             throw new global::System.InvalidOperationException("Property is not set.");
         }
@@ -52,7 +52,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
         set
         {
             _version = value;
-            __set |= Flag(SettingsProperty.Version);
+            _set |= Flag(SettingsProperty.Version);
         }
     }
 
@@ -75,29 +75,29 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
 
     private bool HasFlag(uint flags, SettingsProperty property) => property != 0 && (flags & Flag(property)) != 0;
 
-    public bool IsSet(SettingsProperty property) => HasFlag(__set, property);
+    public bool IsSet(SettingsProperty property) => HasFlag(_set, property);
 
-    public bool IsInvalidated(SettingsProperty property) => HasFlag(__invalidated, property);
+    public bool IsInvalidated(SettingsProperty property) => HasFlag(_invalidated, property);
 
     public void SetInvalidated(SettingsProperty property)
     {
         if (property != 0)
         {
-            __invalidated |= Flag(property);
+            _invalidated |= Flag(property);
         }
     }
 
     public bool AreAllPropertiesSet()
     {
         // Exact match, not a mask test, so any bit beyond the expected one makes this false.
-        return __set == PropertiesAllSet;
+        return _set == PropertiesAllSet;
     }
 
     public void EnsureAllPropertiesSet()
     {
         if (!AreAllPropertiesSet())
         {
-            throw new global::Tmds.DBus.Protocol.DBusUnexpectedValueException($"Not all properties have been set (0x{__set:x}).");
+            throw new global::Tmds.DBus.Protocol.DBusUnexpectedValueException($"Not all properties have been set (0x{_set:x}).");
         }
     }
 
@@ -130,7 +130,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
                 switch (reader.ReadString())
                 {
                     case "version":
-                        props.__invalidated |= Flag(SettingsProperty.Version);
+                        props._invalidated |= Flag(SettingsProperty.Version);
                         break;
                 }
             }

@@ -25,11 +25,11 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
     /// <summary>
     /// Bits for properties that have been assigned since creation.
     /// </summary>
-    private uint __set;
+    private uint _set;
     /// <summary>
     /// Bits for properties named in a change notification's invalidated list; these hold no value.
     /// </summary>
-    private uint __invalidated;
+    private uint _invalidated;
     private string[] _registeredStatusNotifierItems = default!;
     private bool _isStatusNotifierHostRegistered = default!;
     private int _protocolVersion = default!;
@@ -45,7 +45,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
 
     private void EnsureSet(StatusNotifierWatcherProperty property)
     {
-        if (!HasFlag(__set, property))
+        if (!HasFlag(_set, property))
         {
             // Reading a property that was never received throws here instead of returning a
             // default value.
@@ -63,7 +63,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
         set
         {
             _registeredStatusNotifierItems = value;
-            __set |= Flag(StatusNotifierWatcherProperty.RegisteredStatusNotifierItems);
+            _set |= Flag(StatusNotifierWatcherProperty.RegisteredStatusNotifierItems);
         }
     }
 
@@ -77,7 +77,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
         set
         {
             _isStatusNotifierHostRegistered = value;
-            __set |= Flag(StatusNotifierWatcherProperty.IsStatusNotifierHostRegistered);
+            _set |= Flag(StatusNotifierWatcherProperty.IsStatusNotifierHostRegistered);
         }
     }
 
@@ -91,7 +91,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
         set
         {
             _protocolVersion = value;
-            __set |= Flag(StatusNotifierWatcherProperty.ProtocolVersion);
+            _set |= Flag(StatusNotifierWatcherProperty.ProtocolVersion);
         }
     }
 
@@ -127,22 +127,22 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
     private bool HasFlag(uint flags, StatusNotifierWatcherProperty property)
         => property != StatusNotifierWatcherProperty.None && (flags & Flag(property)) != 0u;
 
-    public bool IsSet(StatusNotifierWatcherProperty property) => HasFlag(__set, property);
+    public bool IsSet(StatusNotifierWatcherProperty property) => HasFlag(_set, property);
 
-    public bool IsInvalidated(StatusNotifierWatcherProperty property) => HasFlag(__invalidated, property);
+    public bool IsInvalidated(StatusNotifierWatcherProperty property) => HasFlag(_invalidated, property);
 
     public void SetInvalidated(StatusNotifierWatcherProperty property)
     {
         if (property != StatusNotifierWatcherProperty.None)
         {
-            __invalidated |= Flag(property);
+            _invalidated |= Flag(property);
         }
     }
 
     /// <summary>
     /// True only when all three bits are set; reading an unknown key adds no bit.
     /// </summary>
-    public bool AreAllPropertiesSet() => __set == AllPropertiesSet;
+    public bool AreAllPropertiesSet() => _set == AllPropertiesSet;
 
     public void EnsureAllPropertiesSet()
     {
@@ -150,7 +150,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
         {
             // The message includes the set mask in hex, for example 0x5 when
             // IsStatusNotifierHostRegistered is missing.
-            throw new DBusUnexpectedValueException($"Not all properties have been set (0x{__set:x}).");
+            throw new DBusUnexpectedValueException($"Not all properties have been set (0x{_set:x}).");
         }
     }
 
@@ -193,7 +193,7 @@ internal sealed class StatusNotifierWatcherProperties : IChangedStatusNotifierWa
             {
                 var property = reader.ReadString();
                 // Unknown names add no bit; repeated names leave the mask unchanged.
-                properties.__invalidated = GetPropertiesSetForInvalidated(properties.__invalidated, property);
+                properties._invalidated = GetPropertiesSetForInvalidated(properties._invalidated, property);
             }
         }
         return properties;

@@ -12,7 +12,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
     private uint _invalidated;
 
     private static uint Flag(FileChooserProperty property) =>
-        property == 0 ? 0u : (1u << (int)(property - 1));
+        property == FileChooserProperty.None ? 0u : (1u << (int)(property - 1));
 
     public FileChooserProperties()
     {
@@ -71,7 +71,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
         return new FileChooserProperties(false);
     }
 
-    private bool HasFlag(uint flags, FileChooserProperty property) => property != 0 && (flags & Flag(property)) != 0;
+    private bool HasFlag(uint flags, FileChooserProperty property) => property != FileChooserProperty.None && (flags & Flag(property)) != 0;
 
     public bool IsSet(FileChooserProperty property) => HasFlag(_set, property);
 
@@ -79,7 +79,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
 
     public void SetInvalidated(FileChooserProperty property)
     {
-        if (property != 0)
+        if (property != FileChooserProperty.None)
         {
             _invalidated |= Flag(property);
         }

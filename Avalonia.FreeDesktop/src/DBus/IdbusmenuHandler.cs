@@ -28,17 +28,17 @@ namespace Avalonia.FreeDesktop.DBus
         internal static class Helper
         {
             /// <summary>
-            /// Keep these numbers in step with the dbusmenuProperty cases in
-            /// GetPropertyContext.Handle. Names are compared case-sensitively, so "version" maps to
-            /// 0.
+            /// Each name gives the number of its dbusmenuProperty member, which
+            /// GetPropertyContext.Handle switches on. Names are compared case-sensitively, so
+            /// "version" maps to 0.
             /// </summary>
             public static int GetPropertyValue(string propertyName) => propertyName switch
             {
-                "Version" => 1,
-                "TextDirection" => 2,
-                "Status" => 3,
-                "IconThemePath" => 4,
-                _ => 0,
+                "Version" => (int)dbusmenuProperty.Version,
+                "TextDirection" => (int)dbusmenuProperty.TextDirection,
+                "Status" => (int)dbusmenuProperty.Status,
+                "IconThemePath" => (int)dbusmenuProperty.IconThemePath,
+                _ => (int)dbusmenuProperty.UnknownProperty,
             };
             /// <summary>
             /// Each DBusMethod receives the handler object and casts it back, so handler must

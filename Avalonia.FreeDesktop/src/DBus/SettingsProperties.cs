@@ -15,7 +15,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
     /// treat it as absent.
     /// </summary>
     private static uint Flag(SettingsProperty property) =>
-        property == 0 ? 0u : (1u << (int)(property - 1));
+        property == SettingsProperty.None ? 0u : (1u << (int)(property - 1));
 
     public SettingsProperties()
     {
@@ -73,7 +73,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
         return new SettingsProperties(false);
     }
 
-    private bool HasFlag(uint flags, SettingsProperty property) => property != 0 && (flags & Flag(property)) != 0;
+    private bool HasFlag(uint flags, SettingsProperty property) => property != SettingsProperty.None && (flags & Flag(property)) != 0;
 
     public bool IsSet(SettingsProperty property) => HasFlag(_set, property);
 
@@ -81,7 +81,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
 
     public void SetInvalidated(SettingsProperty property)
     {
-        if (property != 0)
+        if (property != SettingsProperty.None)
         {
             _invalidated |= Flag(property);
         }

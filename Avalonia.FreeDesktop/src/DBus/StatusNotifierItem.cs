@@ -6,9 +6,9 @@ using Tmds.DBus.Protocol;
 namespace Avalonia.FreeDesktop.DBus
 {
     /// <summary>
-    /// The order of these members must match the numbers returned by Helper.GetPropertyValue,
-    /// because that int is cast straight to this enum. UnknownProperty is 0, which is the result
-    /// for any unrecognized name.
+    /// Helper.GetPropertyValue returns the number of one of these members, and that int is cast
+    /// straight back to this enum. UnknownProperty is 0, which is the result for any unrecognized
+    /// name.
     /// </summary>
     internal enum StatusNotifierItemProperty
     {
@@ -463,23 +463,23 @@ namespace Avalonia.FreeDesktop.DBus
             {
                 return propertyName switch 
                 {
-                    "Category" => 1,
-                    "Id" => 2,
-                    "Title" => 3,
-                    "Status" => 4,
-                    "WindowId" => 5,
-                    "IconThemePath" => 6,
-                    "Menu" => 7,
-                    "ItemIsMenu" => 8,
-                    "IconName" => 9,
-                    "IconPixmap" => 10,
-                    "OverlayIconName" => 11,
-                    "OverlayIconPixmap" => 12,
-                    "AttentionIconName" => 13,
-                    "AttentionIconPixmap" => 14,
-                    "AttentionMovieName" => 15,
-                    "ToolTip" => 16,
-                    _ => 0,
+                    "Category" => (int)StatusNotifierItemProperty.Category,
+                    "Id" => (int)StatusNotifierItemProperty.Id,
+                    "Title" => (int)StatusNotifierItemProperty.Title,
+                    "Status" => (int)StatusNotifierItemProperty.Status,
+                    "WindowId" => (int)StatusNotifierItemProperty.WindowId,
+                    "IconThemePath" => (int)StatusNotifierItemProperty.IconThemePath,
+                    "Menu" => (int)StatusNotifierItemProperty.Menu,
+                    "ItemIsMenu" => (int)StatusNotifierItemProperty.ItemIsMenu,
+                    "IconName" => (int)StatusNotifierItemProperty.IconName,
+                    "IconPixmap" => (int)StatusNotifierItemProperty.IconPixmap,
+                    "OverlayIconName" => (int)StatusNotifierItemProperty.OverlayIconName,
+                    "OverlayIconPixmap" => (int)StatusNotifierItemProperty.OverlayIconPixmap,
+                    "AttentionIconName" => (int)StatusNotifierItemProperty.AttentionIconName,
+                    "AttentionIconPixmap" => (int)StatusNotifierItemProperty.AttentionIconPixmap,
+                    "AttentionMovieName" => (int)StatusNotifierItemProperty.AttentionMovieName,
+                    "ToolTip" => (int)StatusNotifierItemProperty.ToolTip,
+                    _ => (int)StatusNotifierItemProperty.UnknownProperty,
                 };
             }
             /// <summary>

@@ -23,7 +23,7 @@ internal sealed class FileChooserProperties : IChangedFileChooserProperties, INu
     /// bool only distinguishes this from the public constructor.
     /// </summary>
     [global::System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
-    private FileChooserProperties(bool c)
+    private FileChooserProperties(bool _)
     {
     }
 

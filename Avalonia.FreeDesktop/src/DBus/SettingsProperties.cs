@@ -26,7 +26,7 @@ internal sealed class SettingsProperties : IChangedSettingsProperties, INullable
     /// argument is ignored.
     /// </summary>
     [global::System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
-    private SettingsProperties(bool c)
+    private SettingsProperties(bool _)
     {
     }
 

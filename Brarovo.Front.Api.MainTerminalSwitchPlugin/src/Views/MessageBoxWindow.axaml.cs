@@ -55,8 +55,8 @@ internal class MessageBoxWindow : Window
             AvaloniaXamlLoader.Load(this);
         }
 
-        this.ButtonLeft = this.FindNameScope()?.Find<Button>("ButtonLeft");
-        this.ButtonMiddle = this.FindNameScope()?.Find<Button>("ButtonMiddle");
-        this.ButtonRight = this.FindNameScope()?.Find<Button>("ButtonRight");
+        ButtonLeft = this.FindNameScope()?.Find<Button>("ButtonLeft");
+        ButtonMiddle = this.FindNameScope()?.Find<Button>("ButtonMiddle");
+        ButtonRight = this.FindNameScope()?.Find<Button>("ButtonRight");
     }
 }

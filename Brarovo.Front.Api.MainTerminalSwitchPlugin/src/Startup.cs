@@ -30,9 +30,8 @@ internal class Startup : IDisposable
     private static IServiceProvider ConfigureServiceProvider()
     {
         var services = ConfigureServices();
-        var provider = services.BuildServiceProvider();
 
-        return provider;
+        return services.BuildServiceProvider();
     }
 
     private static IServiceCollection ConfigureServices()

@@ -94,8 +94,8 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                             try
                             {
                                 var parentWindowHandle = _uiNavigationService.GetParentWindowHandle();
-                                var smallHallGroup = _operationService.GetHostTerminalsGroup();
-                                var mainTerminal = smallHallGroup.MainTerminal;
+                                var terminalsGroup = _operationService.GetHostTerminalsGroup();
+                                var mainTerminal = terminalsGroup.MainTerminal;
                                 // An unknown main terminal still gives a message, with an empty
                                 // name in the placeholder.
                                 var mainTerminalNameAndAddress = mainTerminal?.TryGetTerminalNameAndAddress() ??
@@ -106,7 +106,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                                 if (_configurationService.Model.SuggestSwitchMainTerminal)
                                 {
                                     // Only the first standby terminal is offered.
-                                    var standbyTerminal = smallHallGroup.StandbyTerminals.FirstOrDefault();
+                                    var standbyTerminal = terminalsGroup.StandbyTerminals.FirstOrDefault();
 
                                     if (standbyTerminal is null)
                                     {

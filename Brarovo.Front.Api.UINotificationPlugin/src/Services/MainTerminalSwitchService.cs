@@ -128,7 +128,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                                         return;
                                     }
 
-                                    var standbyTerminalNameAndAddress = standbyTerminal?.TryGetTerminalNameAndAddress() ??
+                                    var standbyTerminalNameAndAddress = standbyTerminal.TryGetTerminalNameAndAddress() ??
                                                                         string.Empty;
                                     var resultMessage = message + Environment.NewLine +
                                                         string.Format(DialogResources.QuestionToAssign, standbyTerminalNameAndAddress);

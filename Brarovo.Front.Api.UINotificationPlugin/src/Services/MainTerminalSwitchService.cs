@@ -120,10 +120,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                                             noStandbyMessage,
                                             MessageBoxButtonsMode.OK,
                                             cancellationToken,
-                                            null,
-                                            DialogResources.Close,
-                                            null,
-                                            null);
+                                            leftButtonCustomText: DialogResources.Close);
 
                                         return;
                                     }
@@ -141,11 +138,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                                         DialogResources.Diagnostic,
                                         resultMessage,
                                         MessageBoxButtonsMode.YesNo,
-                                        cancellationToken,
-                                        null,
-                                        null,
-                                        null,
-                                        null);
+                                        cancellationToken);
 
                                     switch (dialogResult.DialogResult)
                                     {
@@ -172,10 +165,7 @@ namespace Brarovo.Front.Api.UINotificationPlugin.Services
                                         message,
                                         MessageBoxButtonsMode.OK,
                                         cancellationToken,
-                                        null,
-                                        DialogResources.Close,
-                                        null,
-                                        null);
+                                        leftButtonCustomText: DialogResources.Close);
                                 }
                             }
                             catch (Exception e)
